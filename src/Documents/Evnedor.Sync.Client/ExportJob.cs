@@ -1,0 +1,587 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Data;
+
+using MySql.Data.MySqlClient;
+
+internal sealed partial class ExportJob : DataServiceBase
+{
+    public ExportJob(ScpUploader uploader)
+    {
+        Logger = uploader;
+    }
+
+    public void Execute()
+    {
+        RecordLine metadata;
+        bool bEmpty;
+
+        try
+        {
+            OpenConnection();
+            metadata = LoadMetadata();
+            bEmpty = CountRecords(Convert.ToByte(metadata.SecondField)) <= 0;
+            if (!bEmpty)
+            {
+                PrepareExport();
+                DefaultValues.DefaultName = metadata.ThirdField;
+                DefaultValues.DefaultPath = metadata.FourthField;
+
+                ExportWithMetadata(metadata);
+                CommitTransaction();
+
+                Logger.ny(ResourceStrings.oo(-1918078760), ResourceStrings.oo(-1918089948));
+            }
+            else
+            {
+                Logger.ny(ResourceStrings.oo(-1918078760), ResourceStrings.oo(-1918089865));
+            }
+        }
+        catch (Exception ex)
+        {
+            RollbackTransaction();
+            Logger.ny(ResourceStrings.oo(-1918078735), ex.Message);
+        }
+        finally
+        {
+            CloseConnection();
+            if (Logger.qp())
+                Logger.Disconnect();
+        }
+    }
+
+    private void PrepareExport()
+    {
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089849));
+        Logger.ConnectToHost();
+        Logger.Disconnect();
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089813) + Logger.qo() + ResourceStrings.oo(-1918089790));
+    }
+
+    private RecordLine LoadMetadata()
+    {
+        if (!FileLoader.IsLicensed())
+            FileLoader.LoadFromSources();
+
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089734));
+        string response = FileLoader.ActivateKey(ResourceStrings.oo(-1918089722));
+        RecordLine metadata = new RecordLine(response);
+        if (metadata.HasMinimumLength)
+        {
+            if (!metadata.IsFlagged)
+                throw new Exception(metadata.Body);
+
+            Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089716) + metadata.FirstField);
+        }
+        else
+        {
+            throw new Exception(ResourceStrings.oo(-1918089639));
+        }
+        return metadata;
+    }
+
+    private void ExportWithMetadata(RecordLine metadata)
+    {
+        CaptureRunInfo(metadata);
+
+        string filename = FormatRegistrationInfo();
+        string fileexportnya = Path.Combine(AppPaths.ck(), filename);
+
+        ClearTempFolder();
+        InitializeLog();
+        ExportEachTable();
+
+        CreateZipBackup(AppPaths.ck(), fileexportnya);
+        string archive = MoveToMonthlyFolder(AppPaths.cm(), fileexportnya);
+        ulong recordId = UploadFile(filename, archive, false);
+
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089588));
+        Logger.UploadFile(archive);
+
+        ImportWithRetry();
+
+        string attachlistemp = filename + ResourceStrings.oo(-1918076389);
+        string attachlistfile = Path.Combine(AppPaths.ck(), attachlistemp);
+
+        StreamWriter sw = new StreamWriter(attachlistfile, false);
+        sw.WriteLine(ResourceStrings.oo(-1918076409));
+        sw.Close();
+
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089588));
+        Logger.UploadFile(attachlistfile);
+
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089553));
+        VerifyLicense(metadata.FirstField, filename);
+        DeleteRecord(recordId);
+
+        ClearTempFolder();
+    }
+
+    private void CaptureRunInfo(RecordLine metadata)
+    {
+        Registration.TableName = metadata.Code;
+        Registration.FileName = metadata.FirstField;
+        Registration.ExportMode = Convert.ToByte(metadata.SecondField);
+        Registration.CharacterSet = AppSettings.ServerName;
+        Registration.Collation = AppSettings.DatabaseName;
+        Registration.StorageEngine = AppSettings.UserName;
+        AssignRegistrationId();
+
+        Command.CommandText = ResourceStrings.oo(-1918089531);
+        Registration.ExportedAt = EmptyHolder.bn<DateTime>(Command.ExecuteScalar());
+    }
+
+    public void ExportRange(TimeWindow window)
+    {
+        try
+        {
+            OpenConnection();
+            DefaultValues.DefaultName = window.StartTime.ToString(ResourceStrings.oo(-1918089478));
+            DefaultValues.DefaultPath = window.EndTime.ToString(ResourceStrings.oo(-1918089478));
+            ExportByMode();
+            Logger.ny(ResourceStrings.oo(-1918078760), ResourceStrings.oo(-1918089948));
+        }
+        catch (Exception)
+        {
+            throw;
+        }
+        finally
+        {
+            CloseConnection();
+        }
+    }
+
+    private void ExportByMode()
+    {
+        InitializeTableList();
+
+        string filename = FormatRegistrationInfo();
+        string fileexportnya = Path.Combine(AppPaths.ck(), filename);
+
+        ClearTempFolder();
+        InitializeLog();
+        ExportEachTable();
+
+        CreateZipBackup(AppPaths.ck(), fileexportnya);
+        string archive = MoveToMonthlyFolder(AppPaths.cl(), fileexportnya);
+        UploadFile(filename, archive, false);
+
+        ClearTempFolder();
+    }
+
+    private void InitializeTableList()
+    {
+        Registration.TableName = ResourceStrings.oo(-1918089456);
+        Registration.FileName = ResourceStrings.oo(-1918090443);
+        Registration.ExportMode = ExportModeKind.Range();
+        Registration.CharacterSet = AppSettings.ServerName;
+        Registration.Collation = AppSettings.DatabaseName;
+        Registration.StorageEngine = AppSettings.UserName;
+        AssignRegistrationId();
+
+        Command.CommandText = ResourceStrings.oo(-1918089531);
+        Registration.ExportedAt = EmptyHolder.bn<DateTime>(Command.ExecuteScalar());
+
+        Parameters = new List<RangeParameter>();
+        foreach (string column in ColumnNames)
+        {
+            Parameters.Add(new RangeParameter(column));
+        }
+    }
+
+    private void ExportEachTable()
+    {
+        for (int i = 0; i < Parameters.Count; i++)
+        {
+            LogMessage(Parameters[i].Name);
+            ExportTable(i, Parameters[i].Name);
+        }
+
+        WriteSummaryOne();
+        WriteSummaryTwo();
+        WriteRunSummary();
+        WriteLog();
+    }
+
+    private void ExportTable(int index, string tableName)
+    {
+        if (Registration.ExportMode == ExportModeKind.Single())
+        {
+            ExportTableByName(index, tableName);
+        }
+        else if (Registration.ExportMode == ExportModeKind.Range())
+        {
+            ReportStatus(index, tableName);
+        }
+        else if (Registration.ExportMode == ExportModeKind.Upper())
+        {
+            ExportTableByRange(index, tableName);
+        }
+    }
+
+    private void ExportTableByName(int index, string tableName)
+    {
+        string columns = FormatText(tableName);
+        string query = ResourceStrings.oo(-1918089442);
+        if (tableName.Equals(ResourceStrings.oo(-1918089393)))
+            query = string.Format(query, columns, tableName, DefaultValues.DefaultName, ResourceStrings.oo(-1918089375));
+        else
+            query = string.Format(query, columns, tableName, DefaultValues.DefaultName, ResourceStrings.oo(-1918076648));
+
+        ExportQueryTable(index, tableName, query);
+    }
+
+    private void ExportTableByRange(int index, string tableName)
+    {
+        string columns = FormatText(tableName);
+        string query = ResourceStrings.oo(-1918089265);
+        if (tableName.Equals(ResourceStrings.oo(-1918089393)))
+            query = string.Format(query, columns, tableName, DefaultValues.DefaultPath, ResourceStrings.oo(-1918089375));
+        else
+            query = string.Format(query, columns, tableName, DefaultValues.DefaultPath, ResourceStrings.oo(-1918076648));
+
+        ExportQueryTable(index, tableName, query);
+    }
+
+    private void ExportQueryTable(int index, string tableName, string query)
+    {
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089201) + tableName);
+
+        DataTable table = new DataTable();
+        Adapter.SelectCommand.CommandText = query;
+        Adapter.FillSchema(table, SchemaType.Source);
+
+        string keyColumn = QueryFirstString(tableName);
+        if (keyColumn != string.Empty)
+            table.Columns[keyColumn].AutoIncrement = true;
+
+        Adapter.Fill(table);
+
+        Parameters[index].MinValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.oo(-1918089183), keyColumn), string.Empty));
+        Parameters[index].MaxValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.oo(-1918089134), keyColumn), string.Empty));
+
+        if (table.Rows.Count > 0)
+        {
+            table.TableName = tableName;
+            ExportTable(table);
+        }
+    }
+
+    private void WriteRunSummary()
+    {
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089149));
+
+        DataTable summary = new DataTable();
+        summary.TableName = ResourceStrings.oo(-1918089116);
+        summary.Columns.Add(ResourceStrings.oo(-1918089067), Type.GetType(ResourceStrings.oo(-1918089084)));
+        summary.Columns.Add(ResourceStrings.oo(-1918089032), Type.GetType(ResourceStrings.oo(-1918089084)));
+        summary.Columns.Add(ResourceStrings.oo(-1918089041), Type.GetType(ResourceStrings.oo(-1918074912)));
+        summary.Columns.Add(ResourceStrings.oo(-1918089004), Type.GetType(ResourceStrings.oo(-1918089084)));
+        summary.Columns.Add(ResourceStrings.oo(-1918090236), Type.GetType(ResourceStrings.oo(-1918089084)));
+        summary.Columns.Add(ResourceStrings.oo(-1918090163), Type.GetType(ResourceStrings.oo(-1918089084)));
+        summary.Columns.Add(ResourceStrings.oo(-1918090120), Type.GetType(ResourceStrings.oo(-1918089084)));
+        summary.Columns.Add(ResourceStrings.oo(-1918089013), Type.GetType(ResourceStrings.oo(-1918088976)));
+        summary.Columns.Add(ResourceStrings.oo(-1918088982), Type.GetType(ResourceStrings.oo(-1918089084)));
+        summary.Columns.Add(ResourceStrings.oo(-1918088940), Type.GetType(ResourceStrings.oo(-1918089084)));
+
+        DataRow row = summary.NewRow();
+        row[ResourceStrings.oo(-1918089067)] = Registration.Category;
+        row[ResourceStrings.oo(-1918089032)] = Registration.TableName;
+        row[ResourceStrings.oo(-1918089041)] = Registration.ExportMode;
+        row[ResourceStrings.oo(-1918089004)] = Registration.FileName;
+        row[ResourceStrings.oo(-1918090236)] = Registration.CharacterSet;
+        row[ResourceStrings.oo(-1918090163)] = Registration.Collation;
+        row[ResourceStrings.oo(-1918090120)] = Registration.StorageEngine;
+        row[ResourceStrings.oo(-1918089013)] = Registration.ExportedAt;
+        row[ResourceStrings.oo(-1918088982)] = Registration.PartName;
+        row[ResourceStrings.oo(-1918088940)] = Registration.PartCount;
+        summary.Rows.Add(row);
+
+        string path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088954));
+        summary.WriteXmlSchema(path);
+        path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088900));
+        summary.WriteXml(path, XmlWriteMode.IgnoreSchema);
+    }
+
+    private string BuildModeFilter()
+    {
+        string filter = string.Empty;
+        if (Registration.ExportMode == ExportModeKind.Single())
+        {
+            filter = string.Format(ResourceStrings.oo(-1918088858), DefaultValues.DefaultName);
+        }
+        else if (Registration.ExportMode == ExportModeKind.Range())
+        {
+            filter = string.Format(ResourceStrings.oo(-1918088827), DefaultValues.DefaultName, DefaultValues.DefaultPath);
+        }
+        else if (Registration.ExportMode == ExportModeKind.Upper())
+        {
+            filter = string.Format(ResourceStrings.oo(-1918088796), DefaultValues.DefaultPath);
+        }
+        return filter;
+    }
+
+    private void WriteSummaryOne()
+    {
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918088876));
+        string filter = BuildModeFilter();
+
+        DataTable table = new DataTable();
+        table.TableName = ResourceStrings.oo(-1918088742);
+        table.Columns.Add(ResourceStrings.oo(-1918088760), typeof(int));
+        table.Columns.Add(ResourceStrings.oo(-1918088709), typeof(int));
+        table.Columns.Add(ResourceStrings.oo(-1918088729), typeof(string));
+        table.Columns.Add(ResourceStrings.oo(-1918088686), typeof(string));
+        table.Columns.Add(ResourceStrings.oo(-1918088702), typeof(int));
+        table.Columns.Add(ResourceStrings.oo(-1918088691), typeof(int));
+
+        Command.CommandText = ResourceStrings.oo(-1918088643) + filter;
+        MySqlDataReader reader = Command.ExecuteReader();
+        while (reader.Read())
+        {
+            DataRow row = table.NewRow();
+            row[ResourceStrings.oo(-1918088760)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088760)]);
+            row[ResourceStrings.oo(-1918088709)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088709)]);
+            row[ResourceStrings.oo(-1918088729)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088729)]);
+            row[ResourceStrings.oo(-1918088686)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088686)]);
+            row[ResourceStrings.oo(-1918088702)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088702)]);
+            row[ResourceStrings.oo(-1918088691)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088691)]);
+            table.Rows.Add(row);
+        }
+        reader.Close();
+
+        if (table.Rows.Count > 0)
+        {
+            string path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088628));
+            table.WriteXmlSchema(path);
+            path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088593));
+            table.WriteXml(path, XmlWriteMode.IgnoreSchema);
+        }
+    }
+
+    private void WriteSummaryTwo()
+    {
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918088572));
+        string filter = BuildModeFilter();
+
+        DataTable table = new DataTable();
+        table.TableName = ResourceStrings.oo(-1918088483);
+        table.Columns.Add(ResourceStrings.oo(-1918088760), typeof(int));
+        table.Columns.Add(ResourceStrings.oo(-1918088709), typeof(int));
+        table.Columns.Add(ResourceStrings.oo(-1918088729), typeof(string));
+        table.Columns.Add(ResourceStrings.oo(-1918088686), typeof(string));
+        table.Columns.Add(ResourceStrings.oo(-1918088702), typeof(int));
+        table.Columns.Add(ResourceStrings.oo(-1918088691), typeof(int));
+        table.Columns.Add(ResourceStrings.oo(-1918088499), typeof(string));
+        table.Columns.Add(ResourceStrings.oo(-1918088455), typeof(string));
+
+        Command.CommandText = ResourceStrings.oo(-1918088475) + filter;
+        MySqlDataReader reader = Command.ExecuteReader();
+        while (reader.Read())
+        {
+            DataRow row = table.NewRow();
+            row[ResourceStrings.oo(-1918088760)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088760)]);
+            row[ResourceStrings.oo(-1918088709)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088709)]);
+            row[ResourceStrings.oo(-1918088729)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088729)]);
+            row[ResourceStrings.oo(-1918088686)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088686)]);
+            row[ResourceStrings.oo(-1918088702)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088702)]);
+            row[ResourceStrings.oo(-1918088691)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088691)]);
+            row[ResourceStrings.oo(-1918088499)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088499)]);
+            row[ResourceStrings.oo(-1918088455)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088455)]);
+            table.Rows.Add(row);
+        }
+        reader.Close();
+
+        if (table.Rows.Count > 0)
+        {
+            string path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088394));
+            table.WriteXmlSchema(path);
+            path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088365));
+            table.WriteXml(path, XmlWriteMode.IgnoreSchema);
+        }
+    }
+
+    private int CountRecords(byte mode)
+    {
+        int total = 0;
+        Parameters = new List<RangeParameter>();
+        for (int i = 0; i < ColumnNames.Count; i++)
+        {
+            int count = CountRecordsFor(ColumnNames[i], mode);
+            total += count;
+            if (count > 0)
+                Parameters.Add(new RangeParameter(ColumnNames[i]));
+        }
+
+        total += CountRecordsFor(ResourceStrings.oo(-1918088374), mode);
+        total += CountRecordsFor(ResourceStrings.oo(-1918088346), mode);
+        return total;
+    }
+
+    private int CountRecordsFor(string tableName, byte mode)
+    {
+        int count = 0;
+        if (mode == ExportModeKind.Single())
+        {
+            string query = ResourceStrings.oo(-1918088292);
+            Command.CommandText = string.Format(query, tableName, DefaultValues.DefaultName);
+            count = EmptyHolder.bn<int>(Command.ExecuteScalar());
+        }
+        else
+        {
+            count = 1;
+        }
+        return count;
+    }
+
+    private ulong UploadFile(string filename, string archivePath, bool flag)
+    {
+        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918088228));
+
+        ulong recordId = 0;
+        FileInfo info = new FileInfo(archivePath);
+        long length = info.Length;
+        string exportedAt = Registration.ExportedAt.ToString(ResourceStrings.oo(-1918089478));
+
+        MySqlConnection conn = new MySqlConnection(AppPaths.ch());
+        conn.Open();
+
+        string sql = ResourceStrings.oo(-1918088217);
+        sql = string.Format(sql, Registration.FileName, Registration.ExportMode, exportedAt, filename, length);
+
+        MySqlCommand cmd = new MySqlCommand();
+        cmd.Connection = conn;
+        cmd.CommandText = sql;
+        cmd.ExecuteNonQuery();
+
+        sql = ResourceStrings.oo(-1918088091);
+        cmd.CommandText = sql;
+        recordId = EmptyHolder.bn<ulong>(cmd.ExecuteScalar());
+
+        if (Convert.ToUInt64(Registration.PartCount) == 1)
+        {
+            sql = ResourceStrings.oo(-1918088057);
+            sql = string.Format(sql, Registration.PartName, Registration.PartCount);
+            cmd.CommandText = sql;
+            cmd.ExecuteNonQuery();
+        }
+        else
+        {
+            sql = ResourceStrings.oo(-1918087993);
+            cmd.CommandText = sql;
+            cmd.ExecuteNonQuery();
+        }
+
+        conn.Close();
+        return recordId;
+    }
+
+    private void DeleteRecord(ulong recordId)
+    {
+        MySqlConnection conn = new MySqlConnection(AppPaths.ch());
+        conn.Open();
+
+        string sql = ResourceStrings.oo(-1918078635);
+        sql = string.Format(sql, recordId);
+
+        MySqlCommand cmd = new MySqlCommand();
+        cmd.Connection = conn;
+        cmd.CommandText = sql;
+        cmd.ExecuteNonQuery();
+
+        conn.Close();
+    }
+
+    private void ImportWithRetry()
+    {
+        int attempt = 0;
+        bool done = false;
+
+        while (attempt <= AppPaths.qb() && !done)
+        {
+            try
+            {
+                Transaction = Connection.BeginTransaction(IsolationLevel.ReadCommitted);
+
+                MySqlCommand cmd = new MySqlCommand();
+                cmd.Connection = Connection;
+                cmd.CommandTimeout = 3600;
+                cmd.Transaction = Transaction;
+
+                string sql = ResourceStrings.oo(-1918087919);
+                cmd.CommandText = sql;
+                cmd.ExecuteNonQuery();
+
+                sql = ResourceStrings.oo(-1918087885);
+                for (int i = 0; i < Parameters.Count; i++)
+                {
+                    string name = Parameters[i].Name;
+                    long minValue = Parameters[i].MinValue;
+                    long maxValue = Parameters[i].MaxValue;
+
+                    Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918087822) + name);
+                    cmd.CommandText = string.Format(sql, name, minValue, maxValue);
+                    cmd.ExecuteNonQuery();
+                }
+
+                sql = ResourceStrings.oo(-1918087826);
+                cmd.CommandText = sql;
+                cmd.ExecuteNonQuery();
+
+                sql = ResourceStrings.oo(-1918087725);
+                cmd.CommandText = sql;
+                cmd.ExecuteNonQuery();
+
+                sql = ResourceStrings.oo(-1918087662);
+                cmd.CommandText = sql;
+                cmd.ExecuteNonQuery();
+
+                done = true;
+            }
+            catch (Exception ex)
+            {
+                Flags.ih(ResourceStrings.oo(-1918087631), ex.Message, ex);
+                attempt++;
+                if (attempt <= AppPaths.qb())
+                {
+                    Logger.oa(ResourceStrings.oo(-1918078773), string.Concat(ResourceStrings.oo(-1918087641), attempt, ResourceStrings.oo(-1918087559)));
+                }
+                else
+                {
+                    Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918087584));
+                    throw;
+                }
+            }
+        }
+    }
+
+    private void InitializeLog()
+    {
+        Results = new DataTable();
+        Results.TableName = ResourceStrings.oo(-1918087451);
+        Results.Columns.Add(ResourceStrings.oo(-1918087403), typeof(string));
+        Results.Columns.Add(ResourceStrings.oo(-1918075416), typeof(string));
+        Results.Columns.Add(ResourceStrings.oo(-1918081607), typeof(string));
+    }
+
+    private void AddLogEntry(string first, string second, string third)
+    {
+        DataRow row = Results.NewRow();
+        row[ResourceStrings.oo(-1918087403)] = first;
+        row[ResourceStrings.oo(-1918075416)] = second;
+        row[ResourceStrings.oo(-1918081607)] = third;
+        Results.Rows.Add(row);
+    }
+
+    private void WriteLog()
+    {
+        if (Results == null)
+            return;
+
+        string path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918087422));
+        Results.WriteXmlSchema(path);
+        path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918087361));
+        Results.WriteXml(path, XmlWriteMode.IgnoreSchema);
+    }
+}

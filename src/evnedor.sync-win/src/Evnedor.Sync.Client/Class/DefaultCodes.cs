@@ -1,0 +1,6 @@
+internal sealed class DefaultCodes {
+    public DefaultCodes() {
+    }
+
+    private static int defaultCode = 129;
+}

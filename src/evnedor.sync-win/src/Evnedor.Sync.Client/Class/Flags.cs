@@ -1,0 +1,6 @@
+internal sealed class Flags {
+    public Flags() {
+    }
+
+    private static bool isSet = false;
+}

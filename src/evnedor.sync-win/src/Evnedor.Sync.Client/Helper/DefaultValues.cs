@@ -1,0 +1,15 @@
+internal sealed class DefaultValues {
+    public DefaultValues() {
+    }
+
+    public static string DefaultName = GetDefaultName();
+    public static string DefaultPath = GetDefaultPath();
+
+    public static string GetDefaultName() {
+        return ResourceStrings.GetString(-1918089968);
+    }
+
+    public static string GetDefaultPath() {
+        return ResourceStrings.GetString(-1918089970);
+    }
+}

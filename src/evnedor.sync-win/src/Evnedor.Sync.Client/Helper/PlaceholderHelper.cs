@@ -1,0 +1,4 @@
+internal sealed class PlaceholderHelper {
+    public PlaceholderHelper() {
+    }
+}
