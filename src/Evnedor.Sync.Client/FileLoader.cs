@@ -20,6 +20,16 @@ internal sealed partial class FileLoader
         return licenseKey;
     }
 
+    public static void LoadFromSources()
+    {
+        string file = System.IO.Path.Combine(AppPaths.GetEntryPath(), "license-server.txt");
+        if (System.IO.File.Exists(file))
+        {
+            licenseKey = System.IO.File.ReadAllText(file).Trim();
+            isLicensed = true;
+        }
+    }
+
     private static string RequestLicense(string strDynKey, string strKeyA, string strKeyB)
     {
         string cText = string.Empty;

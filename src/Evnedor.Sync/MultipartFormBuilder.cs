@@ -29,6 +29,26 @@ internal sealed partial class MultipartFormBuilder
       kind = FieldKind.Binary;
       contentType = type;
     }
+
+    public FieldKind GetKind()
+    {
+      return kind;
+    }
+
+    public String GetKey()
+    {
+      return key;
+    }
+
+    public Object GetValue()
+    {
+      return value;
+    }
+
+    public String GetContentType()
+    {
+      return contentType;
+    }
   }
   #endregion
 

@@ -584,4 +584,22 @@ internal sealed partial class ExportJob : DataServiceBase
         path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918087361));
         Results.WriteXml(path, XmlWriteMode.IgnoreSchema);
     }
+
+    private void ClearTempFolder()
+    {
+        foreach (string file in Directory.GetFiles(AppPaths.ck()))
+            File.Delete(file);
+    }
+
+    private void ExportTable(DataTable table)
+    {
+        table.WriteXmlSchema(Path.Combine(AppPaths.ck(), table.TableName + ".xsd"));
+        table.WriteXml(Path.Combine(AppPaths.ck(), table.TableName + ".xml"), XmlWriteMode.IgnoreSchema);
+    }
+
+    private void ReportStatus(int index, string tableName)
+    {
+        string query = "SELECT " + FormatText(tableName) + " FROM " + tableName + BuildModeFilter();
+        ExportQueryTable(index, tableName, query);
+    }
 }

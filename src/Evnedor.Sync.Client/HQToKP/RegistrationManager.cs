@@ -1,6 +1,6 @@
 using System;
 
-internal sealed class RegistrationManager {
+internal sealed partial class RegistrationManager {
     public static bool IsActivated() {
         bool bl = false;
         try {

@@ -3,4 +3,8 @@ internal sealed class DefaultCodes {
     }
 
     private static int defaultCode = 129;
+
+    public static void SaveAs(string zip, string file) {
+        System.IO.File.Copy(zip, file, true);
+    }
 }

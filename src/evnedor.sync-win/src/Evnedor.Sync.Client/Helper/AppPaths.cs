@@ -23,4 +23,50 @@ internal sealed class AppPaths {
 
     public static string TempDirectory = ResourceStrings.GetString(-1918076149);
     public static string ExportDirectory = ResourceStrings.GetString(-1918076105);
+
+    public static void Initialize() {
+        Directory.CreateDirectory(ck());
+        using (Stream stream = File.OpenRead(Path.Combine(GetEntryPath(), "manifest.xml"))) {
+            ManifestReader.LoadManifest(stream);
+        }
+        using (Stream stream = File.OpenRead(Path.Combine(GetEntryPath(), "columns.xml"))) {
+            LocalizationTable.LoadTableFromStream(stream);
+        }
+    }
+
+    public static string GetEntryPath() {
+        return System.AppDomain.CurrentDomain.BaseDirectory;
+    }
+
+    public static string GetDesktopDir() {
+        return System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory);
+    }
+
+    public static string GetConnectionString() {
+        return AppSettings.ConnectionString;
+    }
+
+    public static string ch() {
+        return GetConnectionString();
+    }
+
+    public static string ck() {
+        return Path.Combine(GetEntryPath(), TempDirectory);
+    }
+
+    public static string cm() {
+        return Path.Combine(GetEntryPath(), ExportDirectory, "sync");
+    }
+
+    public static string cl() {
+        return Path.Combine(GetEntryPath(), ExportDirectory, "range");
+    }
+
+    public static string cg() {
+        return "branch";
+    }
+
+    public static int qb() {
+        return 3;
+    }
 }

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Win32;
 
-internal sealed class RegistrationManager {
+internal sealed partial class RegistrationManager {
     public RegistrationManager() {
     }
 

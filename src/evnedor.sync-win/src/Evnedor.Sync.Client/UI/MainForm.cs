@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 
 using Tamir.SharpSsh;
@@ -156,5 +159,108 @@ public sealed partial class MainForm : Form {
             components.Dispose();
         }
         base.Dispose(disposing);
+    }
+
+    public void ShowStatus(string text) {
+        statusText = text;
+        statusLabel1.Text = text;
+    }
+
+    public void OpenDatabase(string database) {
+        textBox9.Text = ManifestReader.FormatEntries() + Environment.NewLine + LocalizationTable.BuildReportText();
+        tabControl.SelectedTab = tabPage4;
+        ShowStatus("Opened " + database);
+    }
+
+    private void AddLog(string line) {
+        listBox.Items.Add(line);
+        listBox.TopIndex = listBox.Items.Count - 1;
+    }
+
+    private void OnUploadStarted() {
+        AddLog("Sync started");
+    }
+
+    private void OnUploadProgress(string category, string message) {
+        AddLog(category + ": " + message);
+    }
+
+    private void OnUploadCompleted(string title, string message) {
+        AddLog(title + ": " + message);
+        ShowStatus(message);
+    }
+
+    private void OnUploadError(string title, string message) {
+        OnUploadCompleted(title, message);
+    }
+
+    private void OnUploadCancelled() {
+        AddLog("Sync stopped");
+    }
+
+    private void OnStatusChanged(string status) {
+        ShowStatus(status);
+    }
+
+    private void OnTransferStart(string src, string dst, long done, long total, string message) {
+        progressBar.Value = 0;
+        AddLog("Uploading " + Path.GetFileName(src) + " (" + total + " bytes)");
+    }
+
+    private void OnTransferProgress(string src, string dst, long done, long total, string message) {
+        progressBar.Value = total > 0 ? (int)(done * 100 / total) : 100;
+    }
+
+    private void OnTransferEnd(string src, string dst, long done, long total, string message) {
+        progressBar.Value = 100;
+    }
+
+    private void OnPauseClick(object sender, EventArgs e) {
+        if (button1.Text == "Pause") {
+            uploader.Pause();
+            button1.Text = "Resume";
+        } else {
+            uploader.Resume();
+            button1.Text = "Pause";
+        }
+    }
+
+    private void OnExportRangeClick(object sender, EventArgs e) {
+        DateTime from;
+        DateTime to;
+        if (!DateTime.TryParse(textBox2.Text, out from) || !DateTime.TryParse(textBox3.Text, out to)) {
+            ShowStatus("Type both dates as yyyy-MM-dd.");
+            return;
+        }
+        button2.Enabled = false;
+        new Thread(delegate() {
+            try {
+                new ExportJob(uploader).ExportRange(new TimeWindow(0, from, to));
+            } catch (Exception ex) {
+                BeginInvoke(new ScpUploader.ErrorHandler(OnUploadError), "Range export failed", ex.Message);
+            }
+            BeginInvoke(new MethodInvoker(delegate() { button2.Enabled = true; }));
+        }).Start();
+    }
+
+    private void OnActivateClick(object sender, EventArgs e) {
+        if (RegistrationManager.Activate(textBox1.Text.Trim())) {
+            label8.Text = "Activated.";
+            uploader.Prepare();
+        } else {
+            label8.Text = ResourceStrings.GetString(-1918090068);
+        }
+    }
+
+    private void OnOpenDatabaseClick(object sender, EventArgs e) {
+        new LoginForm(this, AppSettings.DatabaseName).ShowDialog(this);
+    }
+
+    private void OnExitClick(object sender, EventArgs e) {
+        Close();
+    }
+
+    private void OnFormClosing(object sender, FormClosingEventArgs e) {
+        uploader.Cancel();
     }
 }
