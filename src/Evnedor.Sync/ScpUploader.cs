@@ -68,7 +68,6 @@ internal sealed class ScpUploader : PausableWorker
 
   public void Cancel()
   {
-    IsCancelled = true;
     if (WorkerThread != null)
       Stop();
     Raise(cancelled);
