@@ -21,12 +21,12 @@ internal sealed partial class ExportJob : DataServiceBase
         {
             OpenConnection();
             metadata = LoadMetadata();
+            DefaultValues.DefaultName = metadata.ThirdField;
+            DefaultValues.DefaultPath = metadata.FourthField;
             bEmpty = CountRecords(Convert.ToByte(metadata.SecondField)) <= 0;
             if (!bEmpty)
             {
                 PrepareExport();
-                DefaultValues.DefaultName = metadata.ThirdField;
-                DefaultValues.DefaultPath = metadata.FourthField;
 
                 ExportWithMetadata(metadata);
                 CommitTransaction();
