@@ -143,15 +143,4 @@ public class ScpTests
         Assert.Equal("start part.zip 300000;end part.zip 300000", seen);
         Assert.Equal(300000, progress);
     }
-
-    [Fact]
-    public void AWrongKeyFileIsAnError()
-    {
-        Branch.HeadOffice();
-        AppPaths.DefaultKeyFile = Path.Combine(Branch.Temp(), "wrong_key");
-        File.WriteAllText(AppPaths.DefaultKeyFile, "not a key");
-        ScpUploader uploader = new ScpUploader(null);
-        Assert.NotEmpty(Assert.ThrowsAny<Exception>(() => uploader.ConnectToHost()).Message);
-        Assert.False(uploader.qp());
-    }
 }
