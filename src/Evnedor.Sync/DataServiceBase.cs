@@ -186,6 +186,7 @@ internal class DataServiceBase
       Registration.PartName = RandomCodeGenerator.RandomAlphanumeric(5);
       Registration.PartCount = ResourceStrings.Get(-1918090269);
     }
+    conn.Close();
   }
   #endregion
 

@@ -88,6 +88,7 @@ internal sealed partial class MultipartFormBuilder
 
   private void BuildBody()
   {
+    buffer = new Byte[0];
     foreach (FormField field in fields)
     {
       if (field.GetKind() == FieldKind.Simple)
@@ -177,14 +178,19 @@ internal sealed partial class MultipartFormBuilder
     request.ContentType = ResourceStrings.Get(-1918091032);
 
     BuildBody();
-    request.ContentLength = buffer.Length;
-    req = request.GetRequestStream();
-    req.Write(buffer, 0, buffer.Length);
-    req.Close();
+    if (method == RequestMethod.Post)
+    {
+      request.ContentLength = buffer.Length;
+      req = request.GetRequestStream();
+      req.Write(buffer, 0, buffer.Length);
+      req.Close();
+    }
 
     response = request.GetResponse();
     StreamReader sr = new StreamReader(response.GetResponseStream());
-    return sr.ReadToEnd();
+    String text = sr.ReadToEnd();
+    response.Close();
+    return text;
   }
   #endregion
 

@@ -77,7 +77,8 @@ internal abstract class PausableWorker
     {
       while (true)
       {
-        Monitor.Wait(State, WaitTimeout);
+        if (State.ShouldRun)
+          Monitor.Wait(State, WaitTimeout);
         if (State.IsPaused)
           Monitor.Wait(State);
 

@@ -35,7 +35,7 @@ internal sealed class RijndaelCrypto
   public static void EncryptFile(String inFile, String outFile)
   {
     FileStream fsOutput = new FileStream(inFile, FileMode.Open, FileAccess.Read);
-    FileStream fsEncrypted = new FileStream(outFile, FileMode.OpenOrCreate, FileAccess.Write);
+    FileStream fsEncrypted = new FileStream(outFile, FileMode.Create, FileAccess.Write);
     PasswordDeriveBytes pdb = new PasswordDeriveBytes(password, new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00,
                                                                              0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
     Rijndael alg = Rijndael.Create();
@@ -90,7 +90,7 @@ internal sealed class RijndaelCrypto
   public static void DecryptFile(String inFile, String outFile)
   {
     FileStream fsInput = new FileStream(inFile, FileMode.Open, FileAccess.Read);
-    FileStream fsDecrypted = new FileStream(outFile, FileMode.OpenOrCreate, FileAccess.Write);
+    FileStream fsDecrypted = new FileStream(outFile, FileMode.Create, FileAccess.Write);
     DecryptStream(fsInput, fsDecrypted);
     fsInput.Close();
     fsDecrypted.Close();

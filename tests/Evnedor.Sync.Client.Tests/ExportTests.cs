@@ -27,6 +27,8 @@ public class RangeExportTests : IClassFixture<Branch>
                    "INSERT INTO daily_summary (trans_date, shift_no, cashier, transactions, items) VALUES ('2026-03-02', 1, 'ann', 3, 4), ('2026-06-01', 2, 'bob', 1, 1)");
         if (Directory.Exists(AppPaths.cl()))
             Directory.Delete(AppPaths.cl(), true);
+        // Two pooled connections are all a range export holds at once.
+        AppSettings.ConnectionString = Branch.Db + ";Max Pool Size=2";
         ScpUploader uploader = new ScpUploader(null);
         string result = null;
         uploader.Subscribe(new ScpUploader.CompletedHandler((title, message) => result = message));
@@ -54,6 +56,21 @@ public class RangeExportTests : IClassFixture<Branch>
 
         Assert.Equal(2L, Convert.ToInt64(Branch.Sql("SELECT last_number FROM export_counter")));
         Assert.Single(Directory.GetFiles(AppPaths.cl(), name.Replace("0000001", "0000002"), SearchOption.AllDirectories));
+        AppSettings.ConnectionString = Branch.Db;
+    }
+
+    [Fact]
+    public void ATableWithoutAnAutoIncrementKeyIsExportedWhole()
+    {
+        Branch.Sql("INSERT INTO export_counter (part_name, last_number) VALUES ('abcde', 4)");
+        ExportJob job = new ExportJob(new ScpUploader(null));
+        Branch.Call(job, "OpenConnection");
+        Branch.Call(job, "InitializeTableList");
+        Branch.Call(job, "ClearTempFolder");
+        Branch.Call(job, "ExportQueryTable", 0, "evnedor.export_counter", "SELECT * FROM evnedor.export_counter");
+        Branch.Call(job, "CloseConnection");
+        Branch.Sql("DELETE FROM export_counter");
+        Assert.Equal(new[] { "abcde" }, Column(Read(AppPaths.ck(), "evnedor.export_counter"), "part_name"));
     }
 
     [Fact]

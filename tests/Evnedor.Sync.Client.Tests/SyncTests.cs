@@ -77,6 +77,12 @@ public class SyncTests : IClassFixture<Branch>, IDisposable
         DefaultValues.DefaultPath = order.FourthField;
         Branch.Call(job, "OpenConnection");
         Branch.Call(job, "CountRecords", (byte)0);
+        // Another session holds a sale until the import's first retry, which must then go through.
+        MySqlConnection till = new MySqlConnection(Branch.Db);
+        till.Open();
+        new MySqlCommand("SELECT id FROM sales WHERE receipt_no = 'R1' FOR UPDATE", till, till.BeginTransaction()).ExecuteScalar();
+        new MySqlCommand("SET SESSION innodb_lock_wait_timeout = 1", Branch.Field<MySqlConnection>(job, "Connection")).ExecuteNonQuery();
+        uploader.Subscribe(new ScpUploader.ProgressHandler((category, message) => { if (message.StartsWith(ResourceStrings.Get(-1918087641))) till.Close(); }));
 
         try
         {
@@ -87,6 +93,7 @@ public class SyncTests : IClassFixture<Branch>, IDisposable
             Assert.Matches("^brn01_cashier_[0-9a-z]{5}_0000001[.]zip$", Path.GetFileName(archive));
             Assert.True(File.Exists(archive + ".lst"));
             string folder = Branch.Temp();
+            File.WriteAllText(Path.Combine(folder, "evnedor.sales.xml"), new string('x', 100000));
             Assert.True(ArchiveExtractor.ExtractArchive(archive, folder));
             DataTable sales = new DataTable();
             sales.ReadXmlSchema(Path.Combine(folder, "evnedor.sales.xsd"));
@@ -101,9 +108,40 @@ public class SyncTests : IClassFixture<Branch>, IDisposable
             Branch.Call(job, "RollbackTransaction");
             Branch.Call(job, "CloseConnection");
             uploader.Disconnect();
+            till.Close();
         }
         Assert.Equal(1L, Convert.ToInt64(Branch.Sql("SELECT COUNT(*) FROM uploads WHERE branch = 'BR01' AND mode = 0")));
         Assert.Equal(0L, Convert.ToInt64(Branch.Sql("SELECT COUNT(*) FROM sales WHERE exported = 1")));
+    }
+
+    [Fact]
+    public void StoppingRightAfterTheStartEndsTheWorkerAtOnce()
+    {
+        for (int i = 0; i < 20; i++)
+        {
+            ScpUploader uploader = new ScpUploader(null);
+            typeof(PausableWorker).GetField("WaitTimeout", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(uploader, 5000);
+            DateTime begun = DateTime.Now;
+            uploader.Start();
+            uploader.Stop();
+            Assert.True(DateTime.Now - begun < TimeSpan.FromSeconds(2));
+        }
+    }
+
+    [Fact]
+    public void TheRequestFormSendsTheSameBodyEachTimeAndGetsEveryAnswer()
+    {
+        MultipartFormBuilder form = new MultipartFormBuilder();
+        form.AddField("branch", "brn01");
+        string body = null;
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal(LicenseServer.Refusal, form.SendPost(Branch.LicenceServer));
+            string sent = File.ReadAllText(ResourceStrings.Get(-1918091227));
+            Assert.Equal(body ?? sent, sent);
+            body = sent;
+        }
+        Assert.Equal(LicenseServer.Refusal, form.SendGet(Branch.LicenceServer));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -62,6 +63,19 @@ public class SettingsTests : IClassFixture<Branch>
             key.DeleteValue(ResourceStrings.Get(-1918090085));
         Exception ex = Assert.Throws<Exception>(() => RegistrationManager.LoadSettingsFromRegistry());
         Assert.Equal(ResourceStrings.Get(-1918090187), ex.Message);
+    }
+
+    [Fact]
+    public void AFileEncryptedAndDecryptedOverLongerFilesComesBackWhole()
+    {
+        string folder = Branch.Temp();
+        string plain = Path.Combine(folder, "plain"), crypt = Path.Combine(folder, "crypt"), back = Path.Combine(folder, "back");
+        File.WriteAllText(plain, "branch brn01");
+        File.WriteAllBytes(crypt, new byte[1000]);
+        File.WriteAllBytes(back, new byte[1000]);
+        RijndaelCrypto.EncryptFile(plain, crypt);
+        RijndaelCrypto.DecryptFile(crypt, back);
+        Assert.Equal("branch brn01", File.ReadAllText(back));
     }
 }
 

@@ -258,8 +258,11 @@ internal sealed partial class ExportJob : DataServiceBase
 
         Adapter.Fill(table);
 
-        Parameters[index].MinValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.oo(-1918089183), keyColumn), string.Empty));
-        Parameters[index].MaxValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.oo(-1918089134), keyColumn), string.Empty));
+        if (keyColumn != string.Empty)
+        {
+            Parameters[index].MinValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.oo(-1918089183), keyColumn), string.Empty));
+            Parameters[index].MaxValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.oo(-1918089134), keyColumn), string.Empty));
+        }
 
         if (table.Rows.Count > 0)
         {
@@ -545,6 +548,7 @@ internal sealed partial class ExportJob : DataServiceBase
                 attempt++;
                 if (attempt <= AppPaths.qb())
                 {
+                    RollbackTransaction();
                     Logger.oa(ResourceStrings.oo(-1918078773), string.Concat(ResourceStrings.oo(-1918087641), attempt, ResourceStrings.oo(-1918087559)));
                 }
                 else

@@ -26,7 +26,7 @@ internal sealed class ArchiveExtractor
                     if (entryFileName != string.Empty)
                     {
                         entryFileName = System.IO.Path.Combine(targetpath, entryFileName);
-                        fileStreamOut = System.IO.File.OpenWrite(entryFileName);
+                        fileStreamOut = System.IO.File.Create(entryFileName);
 
                         int bufferLen = 2048;
                         byte[] buffer = new byte[2048];
