@@ -8,21 +8,21 @@ internal sealed class AppPaths {
     public AppPaths() {
     }
 
-    public static string DefaultHost = ResourceStrings.GetString(-1918076233);
-    public static string DefaultUser = ResourceStrings.GetString(-1918076249);
-    public static string DefaultKeyFile = ResourceStrings.GetString(-1918076244);
-    public static string DefaultPath = ResourceStrings.GetString(-1918076194);
-    public static string DefaultFileName = ResourceStrings.GetString(-1918076213);
+    public static string DefaultHost = ResourceStrings.Get(-1918076233);
+    public static string DefaultUser = ResourceStrings.Get(-1918076249);
+    public static string DefaultKeyFile = ResourceStrings.Get(-1918076244);
+    public static string DefaultPath = ResourceStrings.Get(-1918076194);
+    public static string DefaultFileName = ResourceStrings.Get(-1918076213);
     public static int TimeoutMs = 10000;
 
     private static string applicationDirectory = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
-    private static string firstLocalFile = Path.Combine(applicationDirectory, ResourceStrings.GetString(-1918081607));
-    private static string secondLocalFile = Path.Combine(applicationDirectory, ResourceStrings.GetString(-1918076167));
-    private static string thirdLocalFile = Path.Combine(applicationDirectory, ResourceStrings.GetString(-1918076186));
-    private static string fourthLocalFile = Path.Combine(applicationDirectory, ResourceStrings.GetString(-1918076140));
+    private static string firstLocalFile = Path.Combine(applicationDirectory, ResourceStrings.Get(-1918081607));
+    private static string secondLocalFile = Path.Combine(applicationDirectory, ResourceStrings.Get(-1918076167));
+    private static string thirdLocalFile = Path.Combine(applicationDirectory, ResourceStrings.Get(-1918076186));
+    private static string fourthLocalFile = Path.Combine(applicationDirectory, ResourceStrings.Get(-1918076140));
 
-    public static string TempDirectory = ResourceStrings.GetString(-1918076149);
-    public static string ExportDirectory = ResourceStrings.GetString(-1918076105);
+    public static string TempDirectory = ResourceStrings.Get(-1918076149);
+    public static string ExportDirectory = ResourceStrings.Get(-1918076105);
 
     public static void Initialize() {
         Directory.CreateDirectory(ck());

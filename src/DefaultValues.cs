@@ -6,10 +6,10 @@ internal sealed class DefaultValues {
     public static string DefaultPath = GetDefaultPath();
 
     public static string GetDefaultName() {
-        return ResourceStrings.GetString(-1918089968);
+        return ResourceStrings.Get(-1918089968);
     }
 
     public static string GetDefaultPath() {
-        return ResourceStrings.GetString(-1918089970);
+        return ResourceStrings.Get(-1918089970);
     }
 }

@@ -31,17 +31,17 @@ internal sealed partial class ExportJob : DataServiceBase
                 ExportWithMetadata(metadata);
                 CommitTransaction();
 
-                Logger.ny(ResourceStrings.oo(-1918078760), ResourceStrings.oo(-1918089948));
+                Logger.ny(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
             }
             else
             {
-                Logger.ny(ResourceStrings.oo(-1918078760), ResourceStrings.oo(-1918089865));
+                Logger.ny(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089865));
             }
         }
         catch (Exception ex)
         {
             RollbackTransaction();
-            Logger.ny(ResourceStrings.oo(-1918078735), ex.Message);
+            Logger.ny(ResourceStrings.Get(-1918078735), ex.Message);
         }
         finally
         {
@@ -53,10 +53,10 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void PrepareExport()
     {
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089849));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089849));
         Logger.ConnectToHost();
         Logger.Disconnect();
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089813) + Logger.qo() + ResourceStrings.oo(-1918089790));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089813) + Logger.qo() + ResourceStrings.Get(-1918089790));
     }
 
     private RecordLine LoadMetadata()
@@ -64,19 +64,19 @@ internal sealed partial class ExportJob : DataServiceBase
         if (!FileLoader.IsLicensed())
             FileLoader.LoadFromSources();
 
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089734));
-        string response = FileLoader.ActivateKey(ResourceStrings.oo(-1918089722));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089734));
+        string response = FileLoader.ActivateKey(ResourceStrings.Get(-1918089722));
         RecordLine metadata = new RecordLine(response);
         if (metadata.HasMinimumLength)
         {
             if (!metadata.IsFlagged)
                 throw new Exception(metadata.Body);
 
-            Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089716) + metadata.FirstField);
+            Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089716) + metadata.FirstField);
         }
         else
         {
-            throw new Exception(ResourceStrings.oo(-1918089639));
+            throw new Exception(ResourceStrings.Get(-1918089639));
         }
         return metadata;
     }
@@ -96,22 +96,22 @@ internal sealed partial class ExportJob : DataServiceBase
         string archive = MoveToMonthlyFolder(AppPaths.cm(), fileexportnya);
         ulong recordId = UploadFile(filename, archive, false);
 
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089588));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
         Logger.UploadFile(archive);
 
         ImportWithRetry();
 
-        string attachlistemp = filename + ResourceStrings.oo(-1918076389);
+        string attachlistemp = filename + ResourceStrings.Get(-1918076389);
         string attachlistfile = Path.Combine(AppPaths.ck(), attachlistemp);
 
         StreamWriter sw = new StreamWriter(attachlistfile, false);
-        sw.WriteLine(ResourceStrings.oo(-1918076409));
+        sw.WriteLine(ResourceStrings.Get(-1918076409));
         sw.Close();
 
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089588));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
         Logger.UploadFile(attachlistfile);
 
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089553));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089553));
         VerifyLicense(metadata.FirstField, filename);
         DeleteRecord(recordId);
 
@@ -128,7 +128,7 @@ internal sealed partial class ExportJob : DataServiceBase
         Registration.StorageEngine = AppSettings.UserName;
         AssignRegistrationId();
 
-        Command.CommandText = ResourceStrings.oo(-1918089531);
+        Command.CommandText = ResourceStrings.Get(-1918089531);
         Registration.ExportedAt = EmptyHolder.bn<DateTime>(Command.ExecuteScalar());
     }
 
@@ -137,10 +137,10 @@ internal sealed partial class ExportJob : DataServiceBase
         try
         {
             OpenConnection();
-            DefaultValues.DefaultName = window.StartTime.ToString(ResourceStrings.oo(-1918089478));
-            DefaultValues.DefaultPath = window.EndTime.ToString(ResourceStrings.oo(-1918089478));
+            DefaultValues.DefaultName = window.StartTime.ToString(ResourceStrings.Get(-1918089478));
+            DefaultValues.DefaultPath = window.EndTime.ToString(ResourceStrings.Get(-1918089478));
             ExportByMode();
-            Logger.ny(ResourceStrings.oo(-1918078760), ResourceStrings.oo(-1918089948));
+            Logger.ny(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
         }
         catch (Exception)
         {
@@ -172,15 +172,15 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void InitializeTableList()
     {
-        Registration.TableName = ResourceStrings.oo(-1918089456);
-        Registration.FileName = ResourceStrings.oo(-1918090443);
+        Registration.TableName = ResourceStrings.Get(-1918089456);
+        Registration.FileName = ResourceStrings.Get(-1918090443);
         Registration.ExportMode = ExportModeKind.Range();
         Registration.CharacterSet = AppSettings.ServerName;
         Registration.Collation = AppSettings.DatabaseName;
         Registration.StorageEngine = AppSettings.UserName;
         AssignRegistrationId();
 
-        Command.CommandText = ResourceStrings.oo(-1918089531);
+        Command.CommandText = ResourceStrings.Get(-1918089531);
         Registration.ExportedAt = EmptyHolder.bn<DateTime>(Command.ExecuteScalar());
 
         Parameters = new List<RangeParameter>();
@@ -223,11 +223,11 @@ internal sealed partial class ExportJob : DataServiceBase
     private void ExportTableByName(int index, string tableName)
     {
         string columns = FormatText(tableName);
-        string query = ResourceStrings.oo(-1918089442);
-        if (tableName.Equals(ResourceStrings.oo(-1918089393)))
-            query = string.Format(query, columns, tableName, DefaultValues.DefaultName, ResourceStrings.oo(-1918089375));
+        string query = ResourceStrings.Get(-1918089442);
+        if (tableName.Equals(ResourceStrings.Get(-1918089393)))
+            query = string.Format(query, columns, tableName, DefaultValues.DefaultName, ResourceStrings.Get(-1918089375));
         else
-            query = string.Format(query, columns, tableName, DefaultValues.DefaultName, ResourceStrings.oo(-1918076648));
+            query = string.Format(query, columns, tableName, DefaultValues.DefaultName, ResourceStrings.Get(-1918076648));
 
         ExportQueryTable(index, tableName, query);
     }
@@ -235,18 +235,18 @@ internal sealed partial class ExportJob : DataServiceBase
     private void ExportTableByRange(int index, string tableName)
     {
         string columns = FormatText(tableName);
-        string query = ResourceStrings.oo(-1918089265);
-        if (tableName.Equals(ResourceStrings.oo(-1918089393)))
-            query = string.Format(query, columns, tableName, DefaultValues.DefaultPath, ResourceStrings.oo(-1918089375));
+        string query = ResourceStrings.Get(-1918089265);
+        if (tableName.Equals(ResourceStrings.Get(-1918089393)))
+            query = string.Format(query, columns, tableName, DefaultValues.DefaultPath, ResourceStrings.Get(-1918089375));
         else
-            query = string.Format(query, columns, tableName, DefaultValues.DefaultPath, ResourceStrings.oo(-1918076648));
+            query = string.Format(query, columns, tableName, DefaultValues.DefaultPath, ResourceStrings.Get(-1918076648));
 
         ExportQueryTable(index, tableName, query);
     }
 
     private void ExportQueryTable(int index, string tableName, string query)
     {
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089201) + tableName);
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089201) + tableName);
 
         DataTable table = new DataTable();
         Adapter.SelectCommand.CommandText = query;
@@ -260,8 +260,8 @@ internal sealed partial class ExportJob : DataServiceBase
 
         if (keyColumn != string.Empty)
         {
-            Parameters[index].MinValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.oo(-1918089183), keyColumn), string.Empty));
-            Parameters[index].MaxValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.oo(-1918089134), keyColumn), string.Empty));
+            Parameters[index].MinValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089183), keyColumn), string.Empty));
+            Parameters[index].MaxValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089134), keyColumn), string.Empty));
         }
 
         if (table.Rows.Count > 0)
@@ -273,37 +273,37 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void WriteRunSummary()
     {
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918089149));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089149));
 
         DataTable summary = new DataTable();
-        summary.TableName = ResourceStrings.oo(-1918089116);
-        summary.Columns.Add(ResourceStrings.oo(-1918089067), Type.GetType(ResourceStrings.oo(-1918089084)));
-        summary.Columns.Add(ResourceStrings.oo(-1918089032), Type.GetType(ResourceStrings.oo(-1918089084)));
-        summary.Columns.Add(ResourceStrings.oo(-1918089041), Type.GetType(ResourceStrings.oo(-1918074912)));
-        summary.Columns.Add(ResourceStrings.oo(-1918089004), Type.GetType(ResourceStrings.oo(-1918089084)));
-        summary.Columns.Add(ResourceStrings.oo(-1918090236), Type.GetType(ResourceStrings.oo(-1918089084)));
-        summary.Columns.Add(ResourceStrings.oo(-1918090163), Type.GetType(ResourceStrings.oo(-1918089084)));
-        summary.Columns.Add(ResourceStrings.oo(-1918090120), Type.GetType(ResourceStrings.oo(-1918089084)));
-        summary.Columns.Add(ResourceStrings.oo(-1918089013), Type.GetType(ResourceStrings.oo(-1918088976)));
-        summary.Columns.Add(ResourceStrings.oo(-1918088982), Type.GetType(ResourceStrings.oo(-1918089084)));
-        summary.Columns.Add(ResourceStrings.oo(-1918088940), Type.GetType(ResourceStrings.oo(-1918089084)));
+        summary.TableName = ResourceStrings.Get(-1918089116);
+        summary.Columns.Add(ResourceStrings.Get(-1918089067), Type.GetType(ResourceStrings.Get(-1918089084)));
+        summary.Columns.Add(ResourceStrings.Get(-1918089032), Type.GetType(ResourceStrings.Get(-1918089084)));
+        summary.Columns.Add(ResourceStrings.Get(-1918089041), Type.GetType(ResourceStrings.Get(-1918074912)));
+        summary.Columns.Add(ResourceStrings.Get(-1918089004), Type.GetType(ResourceStrings.Get(-1918089084)));
+        summary.Columns.Add(ResourceStrings.Get(-1918090236), Type.GetType(ResourceStrings.Get(-1918089084)));
+        summary.Columns.Add(ResourceStrings.Get(-1918090163), Type.GetType(ResourceStrings.Get(-1918089084)));
+        summary.Columns.Add(ResourceStrings.Get(-1918090120), Type.GetType(ResourceStrings.Get(-1918089084)));
+        summary.Columns.Add(ResourceStrings.Get(-1918089013), Type.GetType(ResourceStrings.Get(-1918088976)));
+        summary.Columns.Add(ResourceStrings.Get(-1918088982), Type.GetType(ResourceStrings.Get(-1918089084)));
+        summary.Columns.Add(ResourceStrings.Get(-1918088940), Type.GetType(ResourceStrings.Get(-1918089084)));
 
         DataRow row = summary.NewRow();
-        row[ResourceStrings.oo(-1918089067)] = Registration.Category;
-        row[ResourceStrings.oo(-1918089032)] = Registration.TableName;
-        row[ResourceStrings.oo(-1918089041)] = Registration.ExportMode;
-        row[ResourceStrings.oo(-1918089004)] = Registration.FileName;
-        row[ResourceStrings.oo(-1918090236)] = Registration.CharacterSet;
-        row[ResourceStrings.oo(-1918090163)] = Registration.Collation;
-        row[ResourceStrings.oo(-1918090120)] = Registration.StorageEngine;
-        row[ResourceStrings.oo(-1918089013)] = Registration.ExportedAt;
-        row[ResourceStrings.oo(-1918088982)] = Registration.PartName;
-        row[ResourceStrings.oo(-1918088940)] = Registration.PartCount;
+        row[ResourceStrings.Get(-1918089067)] = Registration.Category;
+        row[ResourceStrings.Get(-1918089032)] = Registration.TableName;
+        row[ResourceStrings.Get(-1918089041)] = Registration.ExportMode;
+        row[ResourceStrings.Get(-1918089004)] = Registration.FileName;
+        row[ResourceStrings.Get(-1918090236)] = Registration.CharacterSet;
+        row[ResourceStrings.Get(-1918090163)] = Registration.Collation;
+        row[ResourceStrings.Get(-1918090120)] = Registration.StorageEngine;
+        row[ResourceStrings.Get(-1918089013)] = Registration.ExportedAt;
+        row[ResourceStrings.Get(-1918088982)] = Registration.PartName;
+        row[ResourceStrings.Get(-1918088940)] = Registration.PartCount;
         summary.Rows.Add(row);
 
-        string path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088954));
+        string path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088954));
         summary.WriteXmlSchema(path);
-        path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088900));
+        path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088900));
         summary.WriteXml(path, XmlWriteMode.IgnoreSchema);
     }
 
@@ -312,95 +312,95 @@ internal sealed partial class ExportJob : DataServiceBase
         string filter = string.Empty;
         if (Registration.ExportMode == ExportModeKind.Single())
         {
-            filter = string.Format(ResourceStrings.oo(-1918088858), DefaultValues.DefaultName);
+            filter = string.Format(ResourceStrings.Get(-1918088858), DefaultValues.DefaultName);
         }
         else if (Registration.ExportMode == ExportModeKind.Range())
         {
-            filter = string.Format(ResourceStrings.oo(-1918088827), DefaultValues.DefaultName, DefaultValues.DefaultPath);
+            filter = string.Format(ResourceStrings.Get(-1918088827), DefaultValues.DefaultName, DefaultValues.DefaultPath);
         }
         else if (Registration.ExportMode == ExportModeKind.Upper())
         {
-            filter = string.Format(ResourceStrings.oo(-1918088796), DefaultValues.DefaultPath);
+            filter = string.Format(ResourceStrings.Get(-1918088796), DefaultValues.DefaultPath);
         }
         return filter;
     }
 
     private void WriteSummaryOne()
     {
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918088876));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088876));
         string filter = BuildModeFilter();
 
         DataTable table = new DataTable();
-        table.TableName = ResourceStrings.oo(-1918088742);
-        table.Columns.Add(ResourceStrings.oo(-1918088760), typeof(int));
-        table.Columns.Add(ResourceStrings.oo(-1918088709), typeof(int));
-        table.Columns.Add(ResourceStrings.oo(-1918088729), typeof(string));
-        table.Columns.Add(ResourceStrings.oo(-1918088686), typeof(string));
-        table.Columns.Add(ResourceStrings.oo(-1918088702), typeof(int));
-        table.Columns.Add(ResourceStrings.oo(-1918088691), typeof(int));
+        table.TableName = ResourceStrings.Get(-1918088742);
+        table.Columns.Add(ResourceStrings.Get(-1918088760), typeof(int));
+        table.Columns.Add(ResourceStrings.Get(-1918088709), typeof(int));
+        table.Columns.Add(ResourceStrings.Get(-1918088729), typeof(string));
+        table.Columns.Add(ResourceStrings.Get(-1918088686), typeof(string));
+        table.Columns.Add(ResourceStrings.Get(-1918088702), typeof(int));
+        table.Columns.Add(ResourceStrings.Get(-1918088691), typeof(int));
 
-        Command.CommandText = ResourceStrings.oo(-1918088643) + filter;
+        Command.CommandText = ResourceStrings.Get(-1918088643) + filter;
         MySqlDataReader reader = Command.ExecuteReader();
         while (reader.Read())
         {
             DataRow row = table.NewRow();
-            row[ResourceStrings.oo(-1918088760)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088760)]);
-            row[ResourceStrings.oo(-1918088709)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088709)]);
-            row[ResourceStrings.oo(-1918088729)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088729)]);
-            row[ResourceStrings.oo(-1918088686)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088686)]);
-            row[ResourceStrings.oo(-1918088702)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088702)]);
-            row[ResourceStrings.oo(-1918088691)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088691)]);
+            row[ResourceStrings.Get(-1918088760)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088760)]);
+            row[ResourceStrings.Get(-1918088709)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088709)]);
+            row[ResourceStrings.Get(-1918088729)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088729)]);
+            row[ResourceStrings.Get(-1918088686)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088686)]);
+            row[ResourceStrings.Get(-1918088702)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088702)]);
+            row[ResourceStrings.Get(-1918088691)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088691)]);
             table.Rows.Add(row);
         }
         reader.Close();
 
         if (table.Rows.Count > 0)
         {
-            string path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088628));
+            string path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088628));
             table.WriteXmlSchema(path);
-            path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088593));
+            path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088593));
             table.WriteXml(path, XmlWriteMode.IgnoreSchema);
         }
     }
 
     private void WriteSummaryTwo()
     {
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918088572));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088572));
         string filter = BuildModeFilter();
 
         DataTable table = new DataTable();
-        table.TableName = ResourceStrings.oo(-1918088483);
-        table.Columns.Add(ResourceStrings.oo(-1918088760), typeof(int));
-        table.Columns.Add(ResourceStrings.oo(-1918088709), typeof(int));
-        table.Columns.Add(ResourceStrings.oo(-1918088729), typeof(string));
-        table.Columns.Add(ResourceStrings.oo(-1918088686), typeof(string));
-        table.Columns.Add(ResourceStrings.oo(-1918088702), typeof(int));
-        table.Columns.Add(ResourceStrings.oo(-1918088691), typeof(int));
-        table.Columns.Add(ResourceStrings.oo(-1918088499), typeof(string));
-        table.Columns.Add(ResourceStrings.oo(-1918088455), typeof(string));
+        table.TableName = ResourceStrings.Get(-1918088483);
+        table.Columns.Add(ResourceStrings.Get(-1918088760), typeof(int));
+        table.Columns.Add(ResourceStrings.Get(-1918088709), typeof(int));
+        table.Columns.Add(ResourceStrings.Get(-1918088729), typeof(string));
+        table.Columns.Add(ResourceStrings.Get(-1918088686), typeof(string));
+        table.Columns.Add(ResourceStrings.Get(-1918088702), typeof(int));
+        table.Columns.Add(ResourceStrings.Get(-1918088691), typeof(int));
+        table.Columns.Add(ResourceStrings.Get(-1918088499), typeof(string));
+        table.Columns.Add(ResourceStrings.Get(-1918088455), typeof(string));
 
-        Command.CommandText = ResourceStrings.oo(-1918088475) + filter;
+        Command.CommandText = ResourceStrings.Get(-1918088475) + filter;
         MySqlDataReader reader = Command.ExecuteReader();
         while (reader.Read())
         {
             DataRow row = table.NewRow();
-            row[ResourceStrings.oo(-1918088760)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088760)]);
-            row[ResourceStrings.oo(-1918088709)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088709)]);
-            row[ResourceStrings.oo(-1918088729)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088729)]);
-            row[ResourceStrings.oo(-1918088686)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088686)]);
-            row[ResourceStrings.oo(-1918088702)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088702)]);
-            row[ResourceStrings.oo(-1918088691)] = EmptyHolder.bn<int>(reader[ResourceStrings.oo(-1918088691)]);
-            row[ResourceStrings.oo(-1918088499)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088499)]);
-            row[ResourceStrings.oo(-1918088455)] = EmptyHolder.bn<string>(reader[ResourceStrings.oo(-1918088455)]);
+            row[ResourceStrings.Get(-1918088760)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088760)]);
+            row[ResourceStrings.Get(-1918088709)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088709)]);
+            row[ResourceStrings.Get(-1918088729)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088729)]);
+            row[ResourceStrings.Get(-1918088686)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088686)]);
+            row[ResourceStrings.Get(-1918088702)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088702)]);
+            row[ResourceStrings.Get(-1918088691)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088691)]);
+            row[ResourceStrings.Get(-1918088499)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088499)]);
+            row[ResourceStrings.Get(-1918088455)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088455)]);
             table.Rows.Add(row);
         }
         reader.Close();
 
         if (table.Rows.Count > 0)
         {
-            string path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088394));
+            string path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088394));
             table.WriteXmlSchema(path);
-            path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918088365));
+            path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088365));
             table.WriteXml(path, XmlWriteMode.IgnoreSchema);
         }
     }
@@ -417,8 +417,8 @@ internal sealed partial class ExportJob : DataServiceBase
                 Parameters.Add(new RangeParameter(ColumnNames[i]));
         }
 
-        total += CountRecordsFor(ResourceStrings.oo(-1918088374), mode);
-        total += CountRecordsFor(ResourceStrings.oo(-1918088346), mode);
+        total += CountRecordsFor(ResourceStrings.Get(-1918088374), mode);
+        total += CountRecordsFor(ResourceStrings.Get(-1918088346), mode);
         return total;
     }
 
@@ -427,7 +427,7 @@ internal sealed partial class ExportJob : DataServiceBase
         int count = 0;
         if (mode == ExportModeKind.Single())
         {
-            string query = ResourceStrings.oo(-1918088292);
+            string query = ResourceStrings.Get(-1918088292);
             Command.CommandText = string.Format(query, tableName, DefaultValues.DefaultName);
             count = EmptyHolder.bn<int>(Command.ExecuteScalar());
         }
@@ -440,17 +440,17 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private ulong UploadFile(string filename, string archivePath, bool flag)
     {
-        Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918088228));
+        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088228));
 
         ulong recordId = 0;
         FileInfo info = new FileInfo(archivePath);
         long length = info.Length;
-        string exportedAt = Registration.ExportedAt.ToString(ResourceStrings.oo(-1918089478));
+        string exportedAt = Registration.ExportedAt.ToString(ResourceStrings.Get(-1918089478));
 
         MySqlConnection conn = new MySqlConnection(AppPaths.ch());
         conn.Open();
 
-        string sql = ResourceStrings.oo(-1918088217);
+        string sql = ResourceStrings.Get(-1918088217);
         sql = string.Format(sql, Registration.FileName, Registration.ExportMode, exportedAt, filename, length);
 
         MySqlCommand cmd = new MySqlCommand();
@@ -458,20 +458,20 @@ internal sealed partial class ExportJob : DataServiceBase
         cmd.CommandText = sql;
         cmd.ExecuteNonQuery();
 
-        sql = ResourceStrings.oo(-1918088091);
+        sql = ResourceStrings.Get(-1918088091);
         cmd.CommandText = sql;
         recordId = EmptyHolder.bn<ulong>(cmd.ExecuteScalar());
 
         if (Convert.ToUInt64(Registration.PartCount) == 1)
         {
-            sql = ResourceStrings.oo(-1918088057);
+            sql = ResourceStrings.Get(-1918088057);
             sql = string.Format(sql, Registration.PartName, Registration.PartCount);
             cmd.CommandText = sql;
             cmd.ExecuteNonQuery();
         }
         else
         {
-            sql = ResourceStrings.oo(-1918087993);
+            sql = ResourceStrings.Get(-1918087993);
             cmd.CommandText = sql;
             cmd.ExecuteNonQuery();
         }
@@ -485,7 +485,7 @@ internal sealed partial class ExportJob : DataServiceBase
         MySqlConnection conn = new MySqlConnection(AppPaths.ch());
         conn.Open();
 
-        string sql = ResourceStrings.oo(-1918078635);
+        string sql = ResourceStrings.Get(-1918078635);
         sql = string.Format(sql, recordId);
 
         MySqlCommand cmd = new MySqlCommand();
@@ -512,31 +512,31 @@ internal sealed partial class ExportJob : DataServiceBase
                 cmd.CommandTimeout = 3600;
                 cmd.Transaction = Transaction;
 
-                string sql = ResourceStrings.oo(-1918087919);
+                string sql = ResourceStrings.Get(-1918087919);
                 cmd.CommandText = sql;
                 cmd.ExecuteNonQuery();
 
-                sql = ResourceStrings.oo(-1918087885);
+                sql = ResourceStrings.Get(-1918087885);
                 for (int i = 0; i < Parameters.Count; i++)
                 {
                     string name = Parameters[i].Name;
                     long minValue = Parameters[i].MinValue;
                     long maxValue = Parameters[i].MaxValue;
 
-                    Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918087822) + name);
+                    Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087822) + name);
                     cmd.CommandText = string.Format(sql, name, minValue, maxValue);
                     cmd.ExecuteNonQuery();
                 }
 
-                sql = ResourceStrings.oo(-1918087826);
+                sql = ResourceStrings.Get(-1918087826);
                 cmd.CommandText = sql;
                 cmd.ExecuteNonQuery();
 
-                sql = ResourceStrings.oo(-1918087725);
+                sql = ResourceStrings.Get(-1918087725);
                 cmd.CommandText = sql;
                 cmd.ExecuteNonQuery();
 
-                sql = ResourceStrings.oo(-1918087662);
+                sql = ResourceStrings.Get(-1918087662);
                 cmd.CommandText = sql;
                 cmd.ExecuteNonQuery();
 
@@ -544,16 +544,16 @@ internal sealed partial class ExportJob : DataServiceBase
             }
             catch (Exception ex)
             {
-                Flags.ih(ResourceStrings.oo(-1918087631), ex.Message, ex);
+                Flags.ih(ResourceStrings.Get(-1918087631), ex.Message, ex);
                 attempt++;
                 if (attempt <= AppPaths.qb())
                 {
                     RollbackTransaction();
-                    Logger.oa(ResourceStrings.oo(-1918078773), string.Concat(ResourceStrings.oo(-1918087641), attempt, ResourceStrings.oo(-1918087559)));
+                    Logger.oa(ResourceStrings.Get(-1918078773), string.Concat(ResourceStrings.Get(-1918087641), attempt, ResourceStrings.Get(-1918087559)));
                 }
                 else
                 {
-                    Logger.oa(ResourceStrings.oo(-1918078773), ResourceStrings.oo(-1918087584));
+                    Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087584));
                     throw;
                 }
             }
@@ -563,18 +563,18 @@ internal sealed partial class ExportJob : DataServiceBase
     private void InitializeLog()
     {
         Results = new DataTable();
-        Results.TableName = ResourceStrings.oo(-1918087451);
-        Results.Columns.Add(ResourceStrings.oo(-1918087403), typeof(string));
-        Results.Columns.Add(ResourceStrings.oo(-1918075416), typeof(string));
-        Results.Columns.Add(ResourceStrings.oo(-1918081607), typeof(string));
+        Results.TableName = ResourceStrings.Get(-1918087451);
+        Results.Columns.Add(ResourceStrings.Get(-1918087403), typeof(string));
+        Results.Columns.Add(ResourceStrings.Get(-1918075416), typeof(string));
+        Results.Columns.Add(ResourceStrings.Get(-1918081607), typeof(string));
     }
 
     private void AddLogEntry(string first, string second, string third)
     {
         DataRow row = Results.NewRow();
-        row[ResourceStrings.oo(-1918087403)] = first;
-        row[ResourceStrings.oo(-1918075416)] = second;
-        row[ResourceStrings.oo(-1918081607)] = third;
+        row[ResourceStrings.Get(-1918087403)] = first;
+        row[ResourceStrings.Get(-1918075416)] = second;
+        row[ResourceStrings.Get(-1918081607)] = third;
         Results.Rows.Add(row);
     }
 
@@ -583,9 +583,9 @@ internal sealed partial class ExportJob : DataServiceBase
         if (Results == null)
             return;
 
-        string path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918087422));
+        string path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918087422));
         Results.WriteXmlSchema(path);
-        path = Path.Combine(AppPaths.ck(), ResourceStrings.oo(-1918087361));
+        path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918087361));
         Results.WriteXml(path, XmlWriteMode.IgnoreSchema);
     }
 

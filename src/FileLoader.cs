@@ -43,13 +43,13 @@ internal sealed partial class FileLoader
             try
             {
                 MultipartFormBuilder ct = new MultipartFormBuilder();
-                ct.AddField(ResourceStrings.oo(-1918087149), AppSettings.ServerName);
-                ct.AddField(ResourceStrings.oo(-1918087140), AppSettings.DatabaseName);
-                ct.AddField(ResourceStrings.oo(-1918087153), AppSettings.UserName);
-                ct.AddField(ResourceStrings.oo(-1918075182), AppSettings.Password);
-                ct.AddField(ResourceStrings.oo(-1918087112), strDynKey);
-                ct.AddField(ResourceStrings.oo(-1918087126), strKeyA);
-                ct.AddField(ResourceStrings.oo(-1918087079), strKeyB);
+                ct.AddField(ResourceStrings.Get(-1918087149), AppSettings.ServerName);
+                ct.AddField(ResourceStrings.Get(-1918087140), AppSettings.DatabaseName);
+                ct.AddField(ResourceStrings.Get(-1918087153), AppSettings.UserName);
+                ct.AddField(ResourceStrings.Get(-1918075182), AppSettings.Password);
+                ct.AddField(ResourceStrings.Get(-1918087112), strDynKey);
+                ct.AddField(ResourceStrings.Get(-1918087126), strKeyA);
+                ct.AddField(ResourceStrings.Get(-1918087079), strKeyB);
 
                 cText = ct.SendPost(FileLoader.GetLicenseKey());
                 crypted = true;

@@ -18,20 +18,20 @@ internal sealed class LocalizationTable {
         string filter;
         DataRow[] rows;
         if (table == null) {
-            throw new Exception(ResourceStrings.GetString(-1918075638));
+            throw new Exception(ResourceStrings.Get(-1918075638));
         }
         parts = key.Split('.');
         if (parts.Length != 2) {
-            throw new Exception(key + ResourceStrings.GetString(-1918075563));
+            throw new Exception(key + ResourceStrings.Get(-1918075563));
         }
         group = parts[0];
         name = parts[1];
-        filter = string.Format(ResourceStrings.GetString(-1918075532), group, name);
+        filter = string.Format(ResourceStrings.Get(-1918075532), group, name);
         rows = table.Select(filter);
         if (rows.Length == 0) {
-            throw new Exception(key + ResourceStrings.GetString(-1918075491));
+            throw new Exception(key + ResourceStrings.Get(-1918075491));
         }
-        value = (string)rows[0][ResourceStrings.GetString(-1918075480)];
+        value = (string)rows[0][ResourceStrings.Get(-1918075480)];
         return value;
     }
 
@@ -43,10 +43,10 @@ internal sealed class LocalizationTable {
         using (XmlReader reader = XmlReader.Create(stream, settings)) {
             table.ReadXml(reader);
         }
-        DataRow[] rows = table.Select(ResourceStrings.GetString(-1918075430));
+        DataRow[] rows = table.Select(ResourceStrings.Get(-1918075430));
         if (rows.Length > 0) {
-            AppSettings.ProductName = (string)rows[0][ResourceStrings.GetString(-1918075396)];
-            AppSettings.ProductEdition = (string)rows[0][ResourceStrings.GetString(-1918075480)];
+            AppSettings.ProductName = (string)rows[0][ResourceStrings.Get(-1918075396)];
+            AppSettings.ProductEdition = (string)rows[0][ResourceStrings.Get(-1918075480)];
             table.Rows.Remove(rows[0]);
         }
     }
@@ -62,14 +62,14 @@ internal sealed class LocalizationTable {
             count = count + 1;
             itemNumber = Convert.ToString(count);
             itemNumber = itemNumber.PadLeft(3, ' ');
-            nodeGroup = (string)row[ResourceStrings.GetString(-1918075416)];
-            nodeName = (string)row[ResourceStrings.GetString(-1918075396)];
-            nodeValue = (string)row[ResourceStrings.GetString(-1918075480)];
-            nodeValue = nodeValue.Replace(ResourceStrings.GetString(-1918075365), string.Empty);
-            nodeValue = nodeValue.Replace(ResourceStrings.GetString(-1918075387), string.Empty);
-            nodeValue = nodeValue.Replace(ResourceStrings.GetString(-1918075344), string.Empty);
-            nodeValue = nodeValue.Replace(ResourceStrings.GetString(-1918075358), string.Empty);
-            reportBuilder.AppendLine(itemNumber + ResourceStrings.GetString(-1918075347) + nodeGroup + ResourceStrings.GetString(-1918076409) + nodeName + ResourceStrings.GetString(-1918075308) + nodeValue);
+            nodeGroup = (string)row[ResourceStrings.Get(-1918075416)];
+            nodeName = (string)row[ResourceStrings.Get(-1918075396)];
+            nodeValue = (string)row[ResourceStrings.Get(-1918075480)];
+            nodeValue = nodeValue.Replace(ResourceStrings.Get(-1918075365), string.Empty);
+            nodeValue = nodeValue.Replace(ResourceStrings.Get(-1918075387), string.Empty);
+            nodeValue = nodeValue.Replace(ResourceStrings.Get(-1918075344), string.Empty);
+            nodeValue = nodeValue.Replace(ResourceStrings.Get(-1918075358), string.Empty);
+            reportBuilder.AppendLine(itemNumber + ResourceStrings.Get(-1918075347) + nodeGroup + ResourceStrings.Get(-1918076409) + nodeName + ResourceStrings.Get(-1918075308) + nodeValue);
         }
         return reportBuilder.ToString();
     }

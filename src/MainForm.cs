@@ -151,7 +151,7 @@ public sealed partial class MainForm : Form {
         uploader.SubscribeTransferEnd(new FileTransferEvent(OnTransferEnd));
         uploader.Subscribe(new ScpUploader.StatusHandler(OnStatusChanged));
         uploader.Prepare();
-        ShowStatus(ResourceStrings.GetString(-1918078588));
+        ShowStatus(ResourceStrings.Get(-1918078588));
     }
 
     protected override void Dispose(bool disposing) {
@@ -248,7 +248,7 @@ public sealed partial class MainForm : Form {
             label8.Text = "Activated.";
             uploader.Prepare();
         } else {
-            label8.Text = ResourceStrings.GetString(-1918090068);
+            label8.Text = ResourceStrings.Get(-1918090068);
         }
     }
 

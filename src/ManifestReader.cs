@@ -22,7 +22,7 @@ internal sealed class ManifestReader
             foreach (DataRow drInfo in dataInformation.Rows)
             {
                 string sInfo = (string)drInfo[0];
-                if (sInfo.IndexOf(ResourceStrings.oo(-1918087338)) == 0)
+                if (sInfo.IndexOf(ResourceStrings.Get(-1918087338)) == 0)
                 {
                     string[] parts = sInfo.Split(':');
                     if (parts.Length == 3)
@@ -39,7 +39,7 @@ internal sealed class ManifestReader
         }
         else
         { 
-            throw new Exception(ResourceStrings.oo(-1918087309));
+            throw new Exception(ResourceStrings.Get(-1918087309));
         }
     }
 
@@ -58,7 +58,7 @@ internal sealed class ManifestReader
             iIndex += 1;
             string sIndex = Convert.ToString(iIndex);
             sIndex = sIndex.PadLeft(3, ' ');
-            sb.AppendLine(sIndex + ResourceStrings.oo(-1918075347) + sbInfo);
+            sb.AppendLine(sIndex + ResourceStrings.Get(-1918075347) + sbInfo);
         }
         return sb.ToString();
     }

@@ -18,10 +18,10 @@ internal sealed class RecordLine {
             HasMinimumLength = true;
             Code = line.Substring(0, 3).Trim();
             Body = line.Substring(3).Trim();
-            IsFlagged = Code.Equals(ResourceStrings.GetString(-1918075325))
-                || Code.Equals(ResourceStrings.GetString(-1918075319))
-                || Code.Equals(ResourceStrings.GetString(-1918075273));
-            if (Body.IndexOf(ResourceStrings.GetString(-1918075267)) >= 0) {
+            IsFlagged = Code.Equals(ResourceStrings.Get(-1918075325))
+                || Code.Equals(ResourceStrings.Get(-1918075319))
+                || Code.Equals(ResourceStrings.Get(-1918075273));
+            if (Body.IndexOf(ResourceStrings.Get(-1918075267)) >= 0) {
                 fields = Body.Split(';');
                 if (fields.Length == 4) {
                     IsValid = true;

@@ -219,12 +219,4 @@ internal sealed class ResourceStrings {
     public static string Get(int id) {
         return strings[id];
     }
-
-    public static string oo(int id) {
-        return Get(id);
-    }
-
-    public static string GetString(int id) {
-        return Get(id);
-    }
 }
