@@ -46,10 +46,6 @@ internal sealed class AppPaths {
         return AppSettings.ConnectionString;
     }
 
-    public static string ch() {
-        return GetConnectionString();
-    }
-
     public static string ck() {
         return Path.Combine(GetEntryPath(), TempDirectory);
     }

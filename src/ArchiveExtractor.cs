@@ -51,7 +51,7 @@ internal sealed class ArchiveExtractor
         catch (Exception ex)
         {
             System.Console.WriteLine(ex.Message);
-            Flags.ih(ResourceStrings.Get(-1918075264), ex.Message, ex);
+            Flags.LogError(ResourceStrings.Get(-1918075264), ex.Message, ex);
             bStatus = false;
         }
         finally

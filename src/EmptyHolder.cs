@@ -10,8 +10,4 @@ internal sealed class EmptyHolder {
         }
         return (T)Convert.ChangeType(value, typeof(T));
     }
-
-    public static T bn<T>(object value) {
-        return ToType<T>(value);
-    }
 }

@@ -53,10 +53,10 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void PrepareExport()
     {
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089849));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089849));
         Logger.ConnectToHost();
         Logger.Disconnect();
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089813) + Logger.qo() + ResourceStrings.Get(-1918089790));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089813) + Logger.qo() + ResourceStrings.Get(-1918089790));
     }
 
     private RecordLine LoadMetadata()
@@ -64,7 +64,7 @@ internal sealed partial class ExportJob : DataServiceBase
         if (!FileLoader.IsLicensed())
             FileLoader.LoadFromSources();
 
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089734));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089734));
         string response = FileLoader.ActivateKey(ResourceStrings.Get(-1918089722));
         RecordLine metadata = new RecordLine(response);
         if (metadata.HasMinimumLength)
@@ -72,7 +72,7 @@ internal sealed partial class ExportJob : DataServiceBase
             if (!metadata.IsFlagged)
                 throw new Exception(metadata.Body);
 
-            Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089716) + metadata.FirstField);
+            Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089716) + metadata.FirstField);
         }
         else
         {
@@ -96,7 +96,7 @@ internal sealed partial class ExportJob : DataServiceBase
         string archive = MoveToMonthlyFolder(AppPaths.cm(), fileexportnya);
         ulong recordId = UploadFile(filename, archive, false);
 
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
         Logger.UploadFile(archive);
 
         ImportWithRetry();
@@ -108,10 +108,10 @@ internal sealed partial class ExportJob : DataServiceBase
         sw.WriteLine(ResourceStrings.Get(-1918076409));
         sw.Close();
 
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
         Logger.UploadFile(attachlistfile);
 
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089553));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089553));
         VerifyLicense(metadata.FirstField, filename);
         DeleteRecord(recordId);
 
@@ -129,7 +129,7 @@ internal sealed partial class ExportJob : DataServiceBase
         AssignRegistrationId();
 
         Command.CommandText = ResourceStrings.Get(-1918089531);
-        Registration.ExportedAt = EmptyHolder.bn<DateTime>(Command.ExecuteScalar());
+        Registration.ExportedAt = EmptyHolder.ToType<DateTime>(Command.ExecuteScalar());
     }
 
     public void ExportRange(TimeWindow window)
@@ -181,7 +181,7 @@ internal sealed partial class ExportJob : DataServiceBase
         AssignRegistrationId();
 
         Command.CommandText = ResourceStrings.Get(-1918089531);
-        Registration.ExportedAt = EmptyHolder.bn<DateTime>(Command.ExecuteScalar());
+        Registration.ExportedAt = EmptyHolder.ToType<DateTime>(Command.ExecuteScalar());
 
         Parameters = new List<RangeParameter>();
         foreach (string column in ColumnNames)
@@ -246,7 +246,7 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void ExportQueryTable(int index, string tableName, string query)
     {
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089201) + tableName);
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089201) + tableName);
 
         DataTable table = new DataTable();
         Adapter.SelectCommand.CommandText = query;
@@ -260,8 +260,8 @@ internal sealed partial class ExportJob : DataServiceBase
 
         if (keyColumn != string.Empty)
         {
-            Parameters[index].MinValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089183), keyColumn), string.Empty));
-            Parameters[index].MaxValue = EmptyHolder.bn<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089134), keyColumn), string.Empty));
+            Parameters[index].MinValue = EmptyHolder.ToType<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089183), keyColumn), string.Empty));
+            Parameters[index].MaxValue = EmptyHolder.ToType<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089134), keyColumn), string.Empty));
         }
 
         if (table.Rows.Count > 0)
@@ -273,7 +273,7 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void WriteRunSummary()
     {
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089149));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089149));
 
         DataTable summary = new DataTable();
         summary.TableName = ResourceStrings.Get(-1918089116);
@@ -327,7 +327,7 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void WriteSummaryOne()
     {
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088876));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088876));
         string filter = BuildModeFilter();
 
         DataTable table = new DataTable();
@@ -344,12 +344,12 @@ internal sealed partial class ExportJob : DataServiceBase
         while (reader.Read())
         {
             DataRow row = table.NewRow();
-            row[ResourceStrings.Get(-1918088760)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088760)]);
-            row[ResourceStrings.Get(-1918088709)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088709)]);
-            row[ResourceStrings.Get(-1918088729)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088729)]);
-            row[ResourceStrings.Get(-1918088686)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088686)]);
-            row[ResourceStrings.Get(-1918088702)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088702)]);
-            row[ResourceStrings.Get(-1918088691)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088691)]);
+            row[ResourceStrings.Get(-1918088760)] = EmptyHolder.ToType<int>(reader[ResourceStrings.Get(-1918088760)]);
+            row[ResourceStrings.Get(-1918088709)] = EmptyHolder.ToType<int>(reader[ResourceStrings.Get(-1918088709)]);
+            row[ResourceStrings.Get(-1918088729)] = EmptyHolder.ToType<string>(reader[ResourceStrings.Get(-1918088729)]);
+            row[ResourceStrings.Get(-1918088686)] = EmptyHolder.ToType<string>(reader[ResourceStrings.Get(-1918088686)]);
+            row[ResourceStrings.Get(-1918088702)] = EmptyHolder.ToType<int>(reader[ResourceStrings.Get(-1918088702)]);
+            row[ResourceStrings.Get(-1918088691)] = EmptyHolder.ToType<int>(reader[ResourceStrings.Get(-1918088691)]);
             table.Rows.Add(row);
         }
         reader.Close();
@@ -365,7 +365,7 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void WriteSummaryTwo()
     {
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088572));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088572));
         string filter = BuildModeFilter();
 
         DataTable table = new DataTable();
@@ -384,14 +384,14 @@ internal sealed partial class ExportJob : DataServiceBase
         while (reader.Read())
         {
             DataRow row = table.NewRow();
-            row[ResourceStrings.Get(-1918088760)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088760)]);
-            row[ResourceStrings.Get(-1918088709)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088709)]);
-            row[ResourceStrings.Get(-1918088729)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088729)]);
-            row[ResourceStrings.Get(-1918088686)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088686)]);
-            row[ResourceStrings.Get(-1918088702)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088702)]);
-            row[ResourceStrings.Get(-1918088691)] = EmptyHolder.bn<int>(reader[ResourceStrings.Get(-1918088691)]);
-            row[ResourceStrings.Get(-1918088499)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088499)]);
-            row[ResourceStrings.Get(-1918088455)] = EmptyHolder.bn<string>(reader[ResourceStrings.Get(-1918088455)]);
+            row[ResourceStrings.Get(-1918088760)] = EmptyHolder.ToType<int>(reader[ResourceStrings.Get(-1918088760)]);
+            row[ResourceStrings.Get(-1918088709)] = EmptyHolder.ToType<int>(reader[ResourceStrings.Get(-1918088709)]);
+            row[ResourceStrings.Get(-1918088729)] = EmptyHolder.ToType<string>(reader[ResourceStrings.Get(-1918088729)]);
+            row[ResourceStrings.Get(-1918088686)] = EmptyHolder.ToType<string>(reader[ResourceStrings.Get(-1918088686)]);
+            row[ResourceStrings.Get(-1918088702)] = EmptyHolder.ToType<int>(reader[ResourceStrings.Get(-1918088702)]);
+            row[ResourceStrings.Get(-1918088691)] = EmptyHolder.ToType<int>(reader[ResourceStrings.Get(-1918088691)]);
+            row[ResourceStrings.Get(-1918088499)] = EmptyHolder.ToType<string>(reader[ResourceStrings.Get(-1918088499)]);
+            row[ResourceStrings.Get(-1918088455)] = EmptyHolder.ToType<string>(reader[ResourceStrings.Get(-1918088455)]);
             table.Rows.Add(row);
         }
         reader.Close();
@@ -429,7 +429,7 @@ internal sealed partial class ExportJob : DataServiceBase
         {
             string query = ResourceStrings.Get(-1918088292);
             Command.CommandText = string.Format(query, tableName, DefaultValues.DefaultName);
-            count = EmptyHolder.bn<int>(Command.ExecuteScalar());
+            count = EmptyHolder.ToType<int>(Command.ExecuteScalar());
         }
         else
         {
@@ -440,14 +440,14 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private ulong UploadFile(string filename, string archivePath, bool flag)
     {
-        Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088228));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088228));
 
         ulong recordId = 0;
         FileInfo info = new FileInfo(archivePath);
         long length = info.Length;
         string exportedAt = Registration.ExportedAt.ToString(ResourceStrings.Get(-1918089478));
 
-        MySqlConnection conn = new MySqlConnection(AppPaths.ch());
+        MySqlConnection conn = new MySqlConnection(AppPaths.GetConnectionString());
         conn.Open();
 
         string sql = ResourceStrings.Get(-1918088217);
@@ -460,7 +460,7 @@ internal sealed partial class ExportJob : DataServiceBase
 
         sql = ResourceStrings.Get(-1918088091);
         cmd.CommandText = sql;
-        recordId = EmptyHolder.bn<ulong>(cmd.ExecuteScalar());
+        recordId = EmptyHolder.ToType<ulong>(cmd.ExecuteScalar());
 
         if (Convert.ToUInt64(Registration.PartCount) == 1)
         {
@@ -482,7 +482,7 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void DeleteRecord(ulong recordId)
     {
-        MySqlConnection conn = new MySqlConnection(AppPaths.ch());
+        MySqlConnection conn = new MySqlConnection(AppPaths.GetConnectionString());
         conn.Open();
 
         string sql = ResourceStrings.Get(-1918078635);
@@ -523,7 +523,7 @@ internal sealed partial class ExportJob : DataServiceBase
                     long minValue = Parameters[i].MinValue;
                     long maxValue = Parameters[i].MaxValue;
 
-                    Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087822) + name);
+                    Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087822) + name);
                     cmd.CommandText = string.Format(sql, name, minValue, maxValue);
                     cmd.ExecuteNonQuery();
                 }
@@ -544,16 +544,16 @@ internal sealed partial class ExportJob : DataServiceBase
             }
             catch (Exception ex)
             {
-                Flags.ih(ResourceStrings.Get(-1918087631), ex.Message, ex);
+                Flags.LogError(ResourceStrings.Get(-1918087631), ex.Message, ex);
                 attempt++;
                 if (attempt <= AppPaths.qb())
                 {
                     RollbackTransaction();
-                    Logger.oa(ResourceStrings.Get(-1918078773), string.Concat(ResourceStrings.Get(-1918087641), attempt, ResourceStrings.Get(-1918087559)));
+                    Logger.Log(ResourceStrings.Get(-1918078773), string.Concat(ResourceStrings.Get(-1918087641), attempt, ResourceStrings.Get(-1918087559)));
                 }
                 else
                 {
-                    Logger.oa(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087584));
+                    Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087584));
                     throw;
                 }
             }

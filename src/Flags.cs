@@ -9,8 +9,4 @@ internal sealed class Flags {
     public static void LogError(string category, string message, Exception ex) {
         Console.Error.WriteLine(category + ": " + message + Environment.NewLine + ex);
     }
-
-    public static void ih(string category, string message, Exception ex) {
-        LogError(category, message, ex);
-    }
 }

@@ -93,11 +93,6 @@ internal sealed class ScpUploader : PausableWorker
     Raise(progress, category, message);
   }
 
-  public void oa(String category, String message)
-  {
-    Log(category, message);
-  }
-
   public void ny(String title, String message)
   {
     if (title == ResourceStrings.Get(-1918078760))
