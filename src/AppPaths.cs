@@ -25,7 +25,7 @@ internal sealed class AppPaths {
     public static string ExportDirectory = ResourceStrings.Get(-1918076105);
 
     public static void Initialize() {
-        Directory.CreateDirectory(ck());
+        Directory.CreateDirectory(GetTempFolder());
         using (Stream stream = File.OpenRead(Path.Combine(GetEntryPath(), "manifest.xml"))) {
             ManifestReader.LoadManifest(stream);
         }
@@ -46,23 +46,23 @@ internal sealed class AppPaths {
         return AppSettings.ConnectionString;
     }
 
-    public static string ck() {
+    public static string GetTempFolder() {
         return Path.Combine(GetEntryPath(), TempDirectory);
     }
 
-    public static string cm() {
+    public static string GetSyncArchiveFolder() {
         return Path.Combine(GetEntryPath(), ExportDirectory, "sync");
     }
 
-    public static string cl() {
+    public static string GetRangeArchiveFolder() {
         return Path.Combine(GetEntryPath(), ExportDirectory, "range");
     }
 
-    public static string cg() {
+    public static string GetCategory() {
         return "branch";
     }
 
-    public static int qb() {
+    public static int GetImportRetryCount() {
         return 3;
     }
 }

@@ -5,7 +5,7 @@ internal sealed class ExportItem
     public string TableName;
     public string FileName;
     public DateTime ExportedAt;
-    public string Category = AppPaths.cg();
+    public string Category = AppPaths.GetCategory();
     public byte ExportMode = 0;
     public string CharacterSet = ResourceStrings.Get(-1918075291);
     public string Collation = ResourceStrings.Get(-1918075245);

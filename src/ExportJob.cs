@@ -31,22 +31,22 @@ internal sealed partial class ExportJob : DataServiceBase
                 ExportWithMetadata(metadata);
                 CommitTransaction();
 
-                Logger.ny(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
+                Logger.ReportResult(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
             }
             else
             {
-                Logger.ny(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089865));
+                Logger.ReportResult(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089865));
             }
         }
         catch (Exception ex)
         {
             RollbackTransaction();
-            Logger.ny(ResourceStrings.Get(-1918078735), ex.Message);
+            Logger.ReportResult(ResourceStrings.Get(-1918078735), ex.Message);
         }
         finally
         {
             CloseConnection();
-            if (Logger.qp())
+            if (Logger.IsConnected())
                 Logger.Disconnect();
         }
     }
@@ -56,7 +56,7 @@ internal sealed partial class ExportJob : DataServiceBase
         Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089849));
         Logger.ConnectToHost();
         Logger.Disconnect();
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089813) + Logger.qo() + ResourceStrings.Get(-1918089790));
+        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089813) + Logger.GetHostName() + ResourceStrings.Get(-1918089790));
     }
 
     private RecordLine LoadMetadata()
@@ -86,14 +86,14 @@ internal sealed partial class ExportJob : DataServiceBase
         CaptureRunInfo(metadata);
 
         string filename = FormatRegistrationInfo();
-        string fileexportnya = Path.Combine(AppPaths.ck(), filename);
+        string fileexportnya = Path.Combine(AppPaths.GetTempFolder(), filename);
 
         ClearTempFolder();
         InitializeLog();
         ExportEachTable();
 
-        CreateZipBackup(AppPaths.ck(), fileexportnya);
-        string archive = MoveToMonthlyFolder(AppPaths.cm(), fileexportnya);
+        CreateZipBackup(AppPaths.GetTempFolder(), fileexportnya);
+        string archive = MoveToMonthlyFolder(AppPaths.GetSyncArchiveFolder(), fileexportnya);
         ulong recordId = UploadFile(filename, archive, false);
 
         Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
@@ -102,7 +102,7 @@ internal sealed partial class ExportJob : DataServiceBase
         ImportWithRetry();
 
         string attachlistemp = filename + ResourceStrings.Get(-1918076389);
-        string attachlistfile = Path.Combine(AppPaths.ck(), attachlistemp);
+        string attachlistfile = Path.Combine(AppPaths.GetTempFolder(), attachlistemp);
 
         StreamWriter sw = new StreamWriter(attachlistfile, false);
         sw.WriteLine(ResourceStrings.Get(-1918076409));
@@ -140,7 +140,7 @@ internal sealed partial class ExportJob : DataServiceBase
             DefaultValues.DefaultName = window.StartTime.ToString(ResourceStrings.Get(-1918089478));
             DefaultValues.DefaultPath = window.EndTime.ToString(ResourceStrings.Get(-1918089478));
             ExportByMode();
-            Logger.ny(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
+            Logger.ReportResult(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
         }
         catch (Exception)
         {
@@ -157,14 +157,14 @@ internal sealed partial class ExportJob : DataServiceBase
         InitializeTableList();
 
         string filename = FormatRegistrationInfo();
-        string fileexportnya = Path.Combine(AppPaths.ck(), filename);
+        string fileexportnya = Path.Combine(AppPaths.GetTempFolder(), filename);
 
         ClearTempFolder();
         InitializeLog();
         ExportEachTable();
 
-        CreateZipBackup(AppPaths.ck(), fileexportnya);
-        string archive = MoveToMonthlyFolder(AppPaths.cl(), fileexportnya);
+        CreateZipBackup(AppPaths.GetTempFolder(), fileexportnya);
+        string archive = MoveToMonthlyFolder(AppPaths.GetRangeArchiveFolder(), fileexportnya);
         UploadFile(filename, archive, false);
 
         ClearTempFolder();
@@ -301,9 +301,9 @@ internal sealed partial class ExportJob : DataServiceBase
         row[ResourceStrings.Get(-1918088940)] = Registration.PartCount;
         summary.Rows.Add(row);
 
-        string path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088954));
+        string path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918088954));
         summary.WriteXmlSchema(path);
-        path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088900));
+        path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918088900));
         summary.WriteXml(path, XmlWriteMode.IgnoreSchema);
     }
 
@@ -356,9 +356,9 @@ internal sealed partial class ExportJob : DataServiceBase
 
         if (table.Rows.Count > 0)
         {
-            string path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088628));
+            string path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918088628));
             table.WriteXmlSchema(path);
-            path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088593));
+            path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918088593));
             table.WriteXml(path, XmlWriteMode.IgnoreSchema);
         }
     }
@@ -398,9 +398,9 @@ internal sealed partial class ExportJob : DataServiceBase
 
         if (table.Rows.Count > 0)
         {
-            string path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088394));
+            string path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918088394));
             table.WriteXmlSchema(path);
-            path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918088365));
+            path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918088365));
             table.WriteXml(path, XmlWriteMode.IgnoreSchema);
         }
     }
@@ -501,7 +501,7 @@ internal sealed partial class ExportJob : DataServiceBase
         int attempt = 0;
         bool done = false;
 
-        while (attempt <= AppPaths.qb() && !done)
+        while (attempt <= AppPaths.GetImportRetryCount() && !done)
         {
             try
             {
@@ -546,7 +546,7 @@ internal sealed partial class ExportJob : DataServiceBase
             {
                 Flags.LogError(ResourceStrings.Get(-1918087631), ex.Message, ex);
                 attempt++;
-                if (attempt <= AppPaths.qb())
+                if (attempt <= AppPaths.GetImportRetryCount())
                 {
                     RollbackTransaction();
                     Logger.Log(ResourceStrings.Get(-1918078773), string.Concat(ResourceStrings.Get(-1918087641), attempt, ResourceStrings.Get(-1918087559)));
@@ -583,22 +583,22 @@ internal sealed partial class ExportJob : DataServiceBase
         if (Results == null)
             return;
 
-        string path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918087422));
+        string path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918087422));
         Results.WriteXmlSchema(path);
-        path = Path.Combine(AppPaths.ck(), ResourceStrings.Get(-1918087361));
+        path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918087361));
         Results.WriteXml(path, XmlWriteMode.IgnoreSchema);
     }
 
     private void ClearTempFolder()
     {
-        foreach (string file in Directory.GetFiles(AppPaths.ck()))
+        foreach (string file in Directory.GetFiles(AppPaths.GetTempFolder()))
             File.Delete(file);
     }
 
     private void ExportTable(DataTable table)
     {
-        table.WriteXmlSchema(Path.Combine(AppPaths.ck(), table.TableName + ".xsd"));
-        table.WriteXml(Path.Combine(AppPaths.ck(), table.TableName + ".xml"), XmlWriteMode.IgnoreSchema);
+        table.WriteXmlSchema(Path.Combine(AppPaths.GetTempFolder(), table.TableName + ".xsd"));
+        table.WriteXml(Path.Combine(AppPaths.GetTempFolder(), table.TableName + ".xml"), XmlWriteMode.IgnoreSchema);
     }
 
     private void ReportStatus(int index, string tableName)

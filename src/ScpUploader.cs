@@ -93,7 +93,7 @@ internal sealed class ScpUploader : PausableWorker
     Raise(progress, category, message);
   }
 
-  public void ny(String title, String message)
+  public void ReportResult(String title, String message)
   {
     if (title == ResourceStrings.Get(-1918078760))
       Raise(completed, title, message);
@@ -113,12 +113,12 @@ internal sealed class ScpUploader : PausableWorker
   #endregion
 
   #region SCP
-  public Boolean qp()
+  public Boolean IsConnected()
   {
     return scp != null && scp.Connected;
   }
 
-  public String qo()
+  public String GetHostName()
   {
     return AppPaths.DefaultHost;
   }
@@ -143,7 +143,7 @@ internal sealed class ScpUploader : PausableWorker
 
   public void UploadFile(String path)
   {
-    if (!qp())
+    if (!IsConnected())
       ConnectToHost();
     scp.Put(path, AppPaths.DefaultPath + "/" + Path.GetFileName(path));
   }

@@ -25,8 +25,8 @@ public class RangeExportTests : IClassFixture<Branch>
         Branch.Sql("DELETE FROM daily_summary; INSERT INTO sales (trans_date, receipt_no, amount) VALUES ('2026-02-28', 'R0', 5), ('2026-03-01', 'R1', 10), ('2026-03-31', 'R2', 20), ('2026-04-01', 'R3', 30);" +
                    "INSERT INTO stock_moves (trans_date, item_code, qty) VALUES ('2026-03-10', 'I1', 5), ('2026-05-01', 'I2', 6);" +
                    "INSERT INTO daily_summary (trans_date, shift_no, cashier, transactions, items) VALUES ('2026-03-02', 1, 'ann', 3, 4), ('2026-06-01', 2, 'bob', 1, 1)");
-        if (Directory.Exists(AppPaths.cl()))
-            Directory.Delete(AppPaths.cl(), true);
+        if (Directory.Exists(AppPaths.GetRangeArchiveFolder()))
+            Directory.Delete(AppPaths.GetRangeArchiveFolder(), true);
         // Two pooled connections are all a range export holds at once.
         AppSettings.ConnectionString = Branch.Db + ";Max Pool Size=2";
         ScpUploader uploader = new ScpUploader(null);
@@ -37,7 +37,7 @@ public class RangeExportTests : IClassFixture<Branch>
         new ExportJob(uploader).ExportRange(march);
 
         Assert.Equal(ResourceStrings.Get(-1918089948), result);
-        string archive = Directory.GetFiles(AppPaths.cl(), "*.zip", SearchOption.AllDirectories).Single();
+        string archive = Directory.GetFiles(AppPaths.GetRangeArchiveFolder(), "*.zip", SearchOption.AllDirectories).Single();
         string name = Path.GetFileName(archive);
         Assert.Matches("^range_brn01_cashier_[0-9a-z]{5}_0000001[.]zip$", name);
         string folder = Branch.Temp();
@@ -55,7 +55,7 @@ public class RangeExportTests : IClassFixture<Branch>
         new ExportJob(uploader).ExportRange(march);
 
         Assert.Equal(2L, Convert.ToInt64(Branch.Sql("SELECT last_number FROM export_counter")));
-        Assert.Single(Directory.GetFiles(AppPaths.cl(), name.Replace("0000001", "0000002"), SearchOption.AllDirectories));
+        Assert.Single(Directory.GetFiles(AppPaths.GetRangeArchiveFolder(), name.Replace("0000001", "0000002"), SearchOption.AllDirectories));
         AppSettings.ConnectionString = Branch.Db;
     }
 
@@ -70,7 +70,7 @@ public class RangeExportTests : IClassFixture<Branch>
         Branch.Call(job, "ExportQueryTable", 0, "evnedor.export_counter", "SELECT * FROM evnedor.export_counter");
         Branch.Call(job, "CloseConnection");
         Branch.Sql("DELETE FROM export_counter");
-        Assert.Equal(new[] { "abcde" }, Column(Read(AppPaths.ck(), "evnedor.export_counter"), "part_name"));
+        Assert.Equal(new[] { "abcde" }, Column(Read(AppPaths.GetTempFolder(), "evnedor.export_counter"), "part_name"));
     }
 
     [Fact]
@@ -88,7 +88,7 @@ public class RangeExportTests : IClassFixture<Branch>
             Branch.Field<ExportItem>(job, "Registration").ExportMode = mode;
             Branch.Call(job, "ClearTempFolder");
             Branch.Call(job, "WriteSummaryOne");
-            Assert.Equal(expected[mode], string.Concat(Column(Read(AppPaths.ck(), "daily_summary"), "cashier")));
+            Assert.Equal(expected[mode], string.Concat(Column(Read(AppPaths.GetTempFolder(), "daily_summary"), "cashier")));
         }
         Branch.Call(job, "CloseConnection");
     }
