@@ -30,12 +30,12 @@ internal class DataServiceBase
   {
   }
 
-  protected String QueryFirstString(String paramname)
+  protected String QueryKeyColumn(String tableName)
   {
     String value = String.Empty;
     String strsql = ResourceStrings.Get(-1918090575);
 
-    Command.CommandText = String.Format(strsql, MySqlHelper.EscapeString(paramname));
+    Command.CommandText = String.Format(strsql, MySqlHelper.EscapeString(tableName));
     MySqlDataReader r = Command.ExecuteReader();
     if (r.Read())
       value = EmptyHolder.ToType<String>(r[ResourceStrings.Get(-1918090546)]);
@@ -43,21 +43,21 @@ internal class DataServiceBase
     return value;
   }
 
-  protected String FormatText(String val)
+  protected String FindColumnList(String tableName)
   {
-    return LocalizationTable.FindValue(val);
+    return LocalizationTable.FindValue(tableName);
   }
 
-  protected void CreateZipBackup(String image, String file)
+  protected void CreateZipBackup(String folder, String file)
   {
-    Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918090502));
+    Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918090502));
 
-    String zippath = Path.Combine(image, ResourceStrings.Get(-1918090472));
+    String zippath = Path.Combine(folder, ResourceStrings.Get(-1918090472));
     FileStream fs = File.Create(zippath);
     ZipOutputStream zs = new ZipOutputStream(fs);
     zs.SetLevel(9);
 
-    DirectoryInfo di = new DirectoryInfo(image);
+    DirectoryInfo di = new DirectoryInfo(folder);
     FileInfo[] fileinfo = di.GetFiles(ResourceStrings.Get(-1918090487));
 
     byte[] buffer = new byte[4096];
@@ -83,21 +83,21 @@ internal class DataServiceBase
     DefaultCodes.SaveAs(zippath, file);
   }
 
-  protected String FormatRegistrationInfo()
+  protected String FormatArchiveName()
   {
-    String hashsrc = null;
-    if (Registration.FileName == ResourceStrings.Get(-1918090443))
-      hashsrc = ResourceStrings.Get(-1918090460);
+    String name = null;
+    if (RunInfo.FileName == ResourceStrings.Get(-1918090443))
+      name = ResourceStrings.Get(-1918090460);
     else
-      hashsrc = ResourceStrings.Get(-1918090423);
-    hashsrc = String.Format(hashsrc, Registration.CharacterSet, Registration.StorageEngine, Registration.PartName, Registration.PartCount);
-    return hashsrc.ToLower();
+      name = ResourceStrings.Get(-1918090423);
+    name = String.Format(name, RunInfo.ServerName, RunInfo.UserName, RunInfo.PartName, RunInfo.PartCount);
+    return name.ToLower();
   }
 
   protected String MoveToMonthlyFolder(String folder, String file)
   {
-    String year = Registration.ExportedAt.Year.ToString() + Registration.ExportedAt.Month;
-    folder = Path.Combine(folder, year);
+    String month = RunInfo.ExportedAt.Year.ToString() + RunInfo.ExportedAt.Month;
+    folder = Path.Combine(folder, month);
     DirectoryInfo di = new DirectoryInfo(folder);
     if (!di.Exists)
       di.Create();
@@ -164,7 +164,7 @@ internal class DataServiceBase
     }
   }
 
-  protected void AssignRegistrationId()
+  protected void AssignPartNumber()
   {
     MySqlConnection conn = new MySqlConnection(AppPaths.GetConnectionString());
     conn.Open();
@@ -176,15 +176,15 @@ internal class DataServiceBase
     {
       Int64 last = 1 + EmptyHolder.ToType<Int64>(reader[ResourceStrings.Get(-1918090253)]);
       String slast = System.Convert.ToString(last);
-      Registration.PartName = EmptyHolder.ToType<String>(reader[ResourceStrings.Get(-1918090245)]);
-      Registration.PartCount = slast.PadLeft(7, '0');
+      RunInfo.PartName = EmptyHolder.ToType<String>(reader[ResourceStrings.Get(-1918090245)]);
+      RunInfo.PartCount = slast.PadLeft(7, '0');
       reader.Close();
     }
     else
     {
       reader.Close();
-      Registration.PartName = RandomCodeGenerator.RandomAlphanumeric(5);
-      Registration.PartCount = ResourceStrings.Get(-1918090269);
+      RunInfo.PartName = RandomCodeGenerator.RandomAlphanumeric(5);
+      RunInfo.PartCount = ResourceStrings.Get(-1918090269);
     }
     conn.Close();
   }
@@ -195,18 +195,18 @@ internal class DataServiceBase
   protected MySqlCommand Command = null;
   protected MySqlDataAdapter Adapter = null;
   protected MySqlTransaction Transaction = null;
-  protected ScpUploader Logger = null;
-  protected ExportItem Registration = null;
-  protected List<String> ColumnNames = null;
-  protected List<RangeParameter> Parameters = null;
-  protected DataTable Results = null;
+  protected ScpUploader Uploader = null;
+  protected ExportItem RunInfo = null;
+  protected List<String> TableNames = null;
+  protected List<RangeParameter> TableRanges = null;
+  protected DataTable LogTable = null;
   #endregion
 
   #region Constructor
   public DataServiceBase()
   {
-    ColumnNames = ManifestReader.GetEntries();
-    Registration = new ExportItem();
+    TableNames = ManifestReader.GetEntries();
+    RunInfo = new ExportItem();
   }
   #endregion
 }

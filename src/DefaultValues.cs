@@ -2,14 +2,14 @@ internal sealed class DefaultValues {
     public DefaultValues() {
     }
 
-    public static string DefaultName = GetDefaultName();
-    public static string DefaultPath = GetDefaultPath();
+    public static string StartDate = GetDefaultStartDate();
+    public static string EndDate = GetDefaultEndDate();
 
-    public static string GetDefaultName() {
+    public static string GetDefaultStartDate() {
         return ResourceStrings.Get(-1918089968);
     }
 
-    public static string GetDefaultPath() {
+    public static string GetDefaultEndDate() {
         return ResourceStrings.Get(-1918089970);
     }
 }

@@ -9,7 +9,7 @@ internal sealed partial class ExportJob : DataServiceBase
 {
     public ExportJob(ScpUploader uploader)
     {
-        Logger = uploader;
+        Uploader = uploader;
     }
 
     public void Execute()
@@ -21,8 +21,8 @@ internal sealed partial class ExportJob : DataServiceBase
         {
             OpenConnection();
             metadata = LoadMetadata();
-            DefaultValues.DefaultName = metadata.ThirdField;
-            DefaultValues.DefaultPath = metadata.FourthField;
+            DefaultValues.StartDate = metadata.ThirdField;
+            DefaultValues.EndDate = metadata.FourthField;
             bEmpty = CountRecords(Convert.ToByte(metadata.SecondField)) <= 0;
             if (!bEmpty)
             {
@@ -31,32 +31,32 @@ internal sealed partial class ExportJob : DataServiceBase
                 ExportWithMetadata(metadata);
                 CommitTransaction();
 
-                Logger.ReportResult(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
+                Uploader.ReportResult(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
             }
             else
             {
-                Logger.ReportResult(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089865));
+                Uploader.ReportResult(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089865));
             }
         }
         catch (Exception ex)
         {
             RollbackTransaction();
-            Logger.ReportResult(ResourceStrings.Get(-1918078735), ex.Message);
+            Uploader.ReportResult(ResourceStrings.Get(-1918078735), ex.Message);
         }
         finally
         {
             CloseConnection();
-            if (Logger.IsConnected())
-                Logger.Disconnect();
+            if (Uploader.IsConnected())
+                Uploader.Disconnect();
         }
     }
 
     private void PrepareExport()
     {
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089849));
-        Logger.ConnectToHost();
-        Logger.Disconnect();
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089813) + Logger.GetHostName() + ResourceStrings.Get(-1918089790));
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089849));
+        Uploader.ConnectToHost();
+        Uploader.Disconnect();
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089813) + Uploader.GetHostName() + ResourceStrings.Get(-1918089790));
     }
 
     private RecordLine LoadMetadata()
@@ -64,7 +64,7 @@ internal sealed partial class ExportJob : DataServiceBase
         if (!FileLoader.IsLicensed())
             FileLoader.LoadFromSources();
 
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089734));
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089734));
         string response = FileLoader.ActivateKey(ResourceStrings.Get(-1918089722));
         RecordLine metadata = new RecordLine(response);
         if (metadata.HasMinimumLength)
@@ -72,7 +72,7 @@ internal sealed partial class ExportJob : DataServiceBase
             if (!metadata.IsFlagged)
                 throw new Exception(metadata.Body);
 
-            Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089716) + metadata.FirstField);
+            Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089716) + metadata.FirstField);
         }
         else
         {
@@ -85,33 +85,33 @@ internal sealed partial class ExportJob : DataServiceBase
     {
         CaptureRunInfo(metadata);
 
-        string filename = FormatRegistrationInfo();
-        string fileexportnya = Path.Combine(AppPaths.GetTempFolder(), filename);
+        string filename = FormatArchiveName();
+        string exportFile = Path.Combine(AppPaths.GetTempFolder(), filename);
 
         ClearTempFolder();
         InitializeLog();
         ExportEachTable();
 
-        CreateZipBackup(AppPaths.GetTempFolder(), fileexportnya);
-        string archive = MoveToMonthlyFolder(AppPaths.GetSyncArchiveFolder(), fileexportnya);
-        ulong recordId = UploadFile(filename, archive, false);
+        CreateZipBackup(AppPaths.GetTempFolder(), exportFile);
+        string archive = MoveToMonthlyFolder(AppPaths.GetSyncArchiveFolder(), exportFile);
+        ulong recordId = RecordUpload(filename, archive, false);
 
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
-        Logger.UploadFile(archive);
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
+        Uploader.UploadFile(archive);
 
         ImportWithRetry();
 
-        string attachlistemp = filename + ResourceStrings.Get(-1918076389);
-        string attachlistfile = Path.Combine(AppPaths.GetTempFolder(), attachlistemp);
+        string attachListName = filename + ResourceStrings.Get(-1918076389);
+        string attachListFile = Path.Combine(AppPaths.GetTempFolder(), attachListName);
 
-        StreamWriter sw = new StreamWriter(attachlistfile, false);
+        StreamWriter sw = new StreamWriter(attachListFile, false);
         sw.WriteLine(ResourceStrings.Get(-1918076409));
         sw.Close();
 
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
-        Logger.UploadFile(attachlistfile);
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089588));
+        Uploader.UploadFile(attachListFile);
 
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089553));
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089553));
         VerifyLicense(metadata.FirstField, filename);
         DeleteRecord(recordId);
 
@@ -120,16 +120,16 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void CaptureRunInfo(RecordLine metadata)
     {
-        Registration.TableName = metadata.Code;
-        Registration.FileName = metadata.FirstField;
-        Registration.ExportMode = Convert.ToByte(metadata.SecondField);
-        Registration.CharacterSet = AppSettings.ServerName;
-        Registration.Collation = AppSettings.DatabaseName;
-        Registration.StorageEngine = AppSettings.UserName;
-        AssignRegistrationId();
+        RunInfo.TableName = metadata.Code;
+        RunInfo.FileName = metadata.FirstField;
+        RunInfo.ExportMode = Convert.ToByte(metadata.SecondField);
+        RunInfo.ServerName = AppSettings.ServerName;
+        RunInfo.DatabaseName = AppSettings.DatabaseName;
+        RunInfo.UserName = AppSettings.UserName;
+        AssignPartNumber();
 
         Command.CommandText = ResourceStrings.Get(-1918089531);
-        Registration.ExportedAt = EmptyHolder.ToType<DateTime>(Command.ExecuteScalar());
+        RunInfo.ExportedAt = EmptyHolder.ToType<DateTime>(Command.ExecuteScalar());
     }
 
     public void ExportRange(TimeWindow window)
@@ -137,14 +137,10 @@ internal sealed partial class ExportJob : DataServiceBase
         try
         {
             OpenConnection();
-            DefaultValues.DefaultName = window.StartTime.ToString(ResourceStrings.Get(-1918089478));
-            DefaultValues.DefaultPath = window.EndTime.ToString(ResourceStrings.Get(-1918089478));
+            DefaultValues.StartDate = window.StartTime.ToString(ResourceStrings.Get(-1918089478));
+            DefaultValues.EndDate = window.EndTime.ToString(ResourceStrings.Get(-1918089478));
             ExportByMode();
-            Logger.ReportResult(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
-        }
-        catch (Exception)
-        {
-            throw;
+            Uploader.ReportResult(ResourceStrings.Get(-1918078760), ResourceStrings.Get(-1918089948));
         }
         finally
         {
@@ -156,103 +152,103 @@ internal sealed partial class ExportJob : DataServiceBase
     {
         InitializeTableList();
 
-        string filename = FormatRegistrationInfo();
-        string fileexportnya = Path.Combine(AppPaths.GetTempFolder(), filename);
+        string filename = FormatArchiveName();
+        string exportFile = Path.Combine(AppPaths.GetTempFolder(), filename);
 
         ClearTempFolder();
         InitializeLog();
         ExportEachTable();
 
-        CreateZipBackup(AppPaths.GetTempFolder(), fileexportnya);
-        string archive = MoveToMonthlyFolder(AppPaths.GetRangeArchiveFolder(), fileexportnya);
-        UploadFile(filename, archive, false);
+        CreateZipBackup(AppPaths.GetTempFolder(), exportFile);
+        string archive = MoveToMonthlyFolder(AppPaths.GetRangeArchiveFolder(), exportFile);
+        RecordUpload(filename, archive, false);
 
         ClearTempFolder();
     }
 
     private void InitializeTableList()
     {
-        Registration.TableName = ResourceStrings.Get(-1918089456);
-        Registration.FileName = ResourceStrings.Get(-1918090443);
-        Registration.ExportMode = ExportModeKind.Range();
-        Registration.CharacterSet = AppSettings.ServerName;
-        Registration.Collation = AppSettings.DatabaseName;
-        Registration.StorageEngine = AppSettings.UserName;
-        AssignRegistrationId();
+        RunInfo.TableName = ResourceStrings.Get(-1918089456);
+        RunInfo.FileName = ResourceStrings.Get(-1918090443);
+        RunInfo.ExportMode = ExportModeKind.Range();
+        RunInfo.ServerName = AppSettings.ServerName;
+        RunInfo.DatabaseName = AppSettings.DatabaseName;
+        RunInfo.UserName = AppSettings.UserName;
+        AssignPartNumber();
 
         Command.CommandText = ResourceStrings.Get(-1918089531);
-        Registration.ExportedAt = EmptyHolder.ToType<DateTime>(Command.ExecuteScalar());
+        RunInfo.ExportedAt = EmptyHolder.ToType<DateTime>(Command.ExecuteScalar());
 
-        Parameters = new List<RangeParameter>();
-        foreach (string column in ColumnNames)
+        TableRanges = new List<RangeParameter>();
+        foreach (string column in TableNames)
         {
-            Parameters.Add(new RangeParameter(column));
+            TableRanges.Add(new RangeParameter(column));
         }
     }
 
     private void ExportEachTable()
     {
-        for (int i = 0; i < Parameters.Count; i++)
+        for (int i = 0; i < TableRanges.Count; i++)
         {
-            LogMessage(Parameters[i].Name);
-            ExportTable(i, Parameters[i].Name);
+            LogMessage(TableRanges[i].Name);
+            ExportTable(i, TableRanges[i].Name);
         }
 
-        WriteSummaryOne();
-        WriteSummaryTwo();
+        WriteDailySummary();
+        WriteItemSummary();
         WriteRunSummary();
         WriteLog();
     }
 
     private void ExportTable(int index, string tableName)
     {
-        if (Registration.ExportMode == ExportModeKind.Single())
+        if (RunInfo.ExportMode == ExportModeKind.Single())
         {
-            ExportTableByName(index, tableName);
+            ExportTableOnDate(index, tableName);
         }
-        else if (Registration.ExportMode == ExportModeKind.Range())
+        else if (RunInfo.ExportMode == ExportModeKind.Range())
         {
-            ReportStatus(index, tableName);
+            ExportTableInRange(index, tableName);
         }
-        else if (Registration.ExportMode == ExportModeKind.Upper())
+        else if (RunInfo.ExportMode == ExportModeKind.Upper())
         {
-            ExportTableByRange(index, tableName);
+            ExportTableUpToDate(index, tableName);
         }
     }
 
-    private void ExportTableByName(int index, string tableName)
+    private void ExportTableOnDate(int index, string tableName)
     {
-        string columns = FormatText(tableName);
+        string columns = FindColumnList(tableName);
         string query = ResourceStrings.Get(-1918089442);
         if (tableName.Equals(ResourceStrings.Get(-1918089393)))
-            query = string.Format(query, columns, tableName, DefaultValues.DefaultName, ResourceStrings.Get(-1918089375));
+            query = string.Format(query, columns, tableName, DefaultValues.StartDate, ResourceStrings.Get(-1918089375));
         else
-            query = string.Format(query, columns, tableName, DefaultValues.DefaultName, ResourceStrings.Get(-1918076648));
+            query = string.Format(query, columns, tableName, DefaultValues.StartDate, ResourceStrings.Get(-1918076648));
 
         ExportQueryTable(index, tableName, query);
     }
 
-    private void ExportTableByRange(int index, string tableName)
+    private void ExportTableUpToDate(int index, string tableName)
     {
-        string columns = FormatText(tableName);
+        string columns = FindColumnList(tableName);
         string query = ResourceStrings.Get(-1918089265);
         if (tableName.Equals(ResourceStrings.Get(-1918089393)))
-            query = string.Format(query, columns, tableName, DefaultValues.DefaultPath, ResourceStrings.Get(-1918089375));
+            query = string.Format(query, columns, tableName, DefaultValues.EndDate, ResourceStrings.Get(-1918089375));
         else
-            query = string.Format(query, columns, tableName, DefaultValues.DefaultPath, ResourceStrings.Get(-1918076648));
+            query = string.Format(query, columns, tableName, DefaultValues.EndDate, ResourceStrings.Get(-1918076648));
 
         ExportQueryTable(index, tableName, query);
     }
 
     private void ExportQueryTable(int index, string tableName, string query)
     {
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089201) + tableName);
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089201) + tableName);
 
         DataTable table = new DataTable();
         Adapter.SelectCommand.CommandText = query;
         Adapter.FillSchema(table, SchemaType.Source);
 
-        string keyColumn = QueryFirstString(tableName);
+        string keyColumn = QueryKeyColumn(tableName);
         if (keyColumn != string.Empty)
             table.Columns[keyColumn].AutoIncrement = true;
 
@@ -260,8 +256,8 @@ internal sealed partial class ExportJob : DataServiceBase
 
         if (keyColumn != string.Empty)
         {
-            Parameters[index].MinValue = EmptyHolder.ToType<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089183), keyColumn), string.Empty));
-            Parameters[index].MaxValue = EmptyHolder.ToType<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089134), keyColumn), string.Empty));
+            TableRanges[index].MinValue = EmptyHolder.ToType<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089183), keyColumn), string.Empty));
+            TableRanges[index].MaxValue = EmptyHolder.ToType<long>(table.Compute(string.Format(ResourceStrings.Get(-1918089134), keyColumn), string.Empty));
         }
 
         if (table.Rows.Count > 0)
@@ -273,7 +269,7 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void WriteRunSummary()
     {
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089149));
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918089149));
 
         DataTable summary = new DataTable();
         summary.TableName = ResourceStrings.Get(-1918089116);
@@ -289,16 +285,16 @@ internal sealed partial class ExportJob : DataServiceBase
         summary.Columns.Add(ResourceStrings.Get(-1918088940), Type.GetType(ResourceStrings.Get(-1918089084)));
 
         DataRow row = summary.NewRow();
-        row[ResourceStrings.Get(-1918089067)] = Registration.Category;
-        row[ResourceStrings.Get(-1918089032)] = Registration.TableName;
-        row[ResourceStrings.Get(-1918089041)] = Registration.ExportMode;
-        row[ResourceStrings.Get(-1918089004)] = Registration.FileName;
-        row[ResourceStrings.Get(-1918090236)] = Registration.CharacterSet;
-        row[ResourceStrings.Get(-1918090163)] = Registration.Collation;
-        row[ResourceStrings.Get(-1918090120)] = Registration.StorageEngine;
-        row[ResourceStrings.Get(-1918089013)] = Registration.ExportedAt;
-        row[ResourceStrings.Get(-1918088982)] = Registration.PartName;
-        row[ResourceStrings.Get(-1918088940)] = Registration.PartCount;
+        row[ResourceStrings.Get(-1918089067)] = RunInfo.Category;
+        row[ResourceStrings.Get(-1918089032)] = RunInfo.TableName;
+        row[ResourceStrings.Get(-1918089041)] = RunInfo.ExportMode;
+        row[ResourceStrings.Get(-1918089004)] = RunInfo.FileName;
+        row[ResourceStrings.Get(-1918090236)] = RunInfo.ServerName;
+        row[ResourceStrings.Get(-1918090163)] = RunInfo.DatabaseName;
+        row[ResourceStrings.Get(-1918090120)] = RunInfo.UserName;
+        row[ResourceStrings.Get(-1918089013)] = RunInfo.ExportedAt;
+        row[ResourceStrings.Get(-1918088982)] = RunInfo.PartName;
+        row[ResourceStrings.Get(-1918088940)] = RunInfo.PartCount;
         summary.Rows.Add(row);
 
         string path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918088954));
@@ -310,24 +306,24 @@ internal sealed partial class ExportJob : DataServiceBase
     private string BuildModeFilter()
     {
         string filter = string.Empty;
-        if (Registration.ExportMode == ExportModeKind.Single())
+        if (RunInfo.ExportMode == ExportModeKind.Single())
         {
-            filter = string.Format(ResourceStrings.Get(-1918088858), DefaultValues.DefaultName);
+            filter = string.Format(ResourceStrings.Get(-1918088858), DefaultValues.StartDate);
         }
-        else if (Registration.ExportMode == ExportModeKind.Range())
+        else if (RunInfo.ExportMode == ExportModeKind.Range())
         {
-            filter = string.Format(ResourceStrings.Get(-1918088827), DefaultValues.DefaultName, DefaultValues.DefaultPath);
+            filter = string.Format(ResourceStrings.Get(-1918088827), DefaultValues.StartDate, DefaultValues.EndDate);
         }
-        else if (Registration.ExportMode == ExportModeKind.Upper())
+        else if (RunInfo.ExportMode == ExportModeKind.Upper())
         {
-            filter = string.Format(ResourceStrings.Get(-1918088796), DefaultValues.DefaultPath);
+            filter = string.Format(ResourceStrings.Get(-1918088796), DefaultValues.EndDate);
         }
         return filter;
     }
 
-    private void WriteSummaryOne()
+    private void WriteDailySummary()
     {
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088876));
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088876));
         string filter = BuildModeFilter();
 
         DataTable table = new DataTable();
@@ -363,9 +359,9 @@ internal sealed partial class ExportJob : DataServiceBase
         }
     }
 
-    private void WriteSummaryTwo()
+    private void WriteItemSummary()
     {
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088572));
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088572));
         string filter = BuildModeFilter();
 
         DataTable table = new DataTable();
@@ -408,13 +404,13 @@ internal sealed partial class ExportJob : DataServiceBase
     private int CountRecords(byte mode)
     {
         int total = 0;
-        Parameters = new List<RangeParameter>();
-        for (int i = 0; i < ColumnNames.Count; i++)
+        TableRanges = new List<RangeParameter>();
+        for (int i = 0; i < TableNames.Count; i++)
         {
-            int count = CountRecordsFor(ColumnNames[i], mode);
+            int count = CountRecordsFor(TableNames[i], mode);
             total += count;
             if (count > 0)
-                Parameters.Add(new RangeParameter(ColumnNames[i]));
+                TableRanges.Add(new RangeParameter(TableNames[i]));
         }
 
         total += CountRecordsFor(ResourceStrings.Get(-1918088374), mode);
@@ -428,7 +424,7 @@ internal sealed partial class ExportJob : DataServiceBase
         if (mode == ExportModeKind.Single())
         {
             string query = ResourceStrings.Get(-1918088292);
-            Command.CommandText = string.Format(query, tableName, DefaultValues.DefaultName);
+            Command.CommandText = string.Format(query, tableName, DefaultValues.StartDate);
             count = EmptyHolder.ToType<int>(Command.ExecuteScalar());
         }
         else
@@ -438,20 +434,20 @@ internal sealed partial class ExportJob : DataServiceBase
         return count;
     }
 
-    private ulong UploadFile(string filename, string archivePath, bool flag)
+    private ulong RecordUpload(string filename, string archivePath, bool flag)
     {
-        Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088228));
+        Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918088228));
 
         ulong recordId = 0;
         FileInfo info = new FileInfo(archivePath);
         long length = info.Length;
-        string exportedAt = Registration.ExportedAt.ToString(ResourceStrings.Get(-1918089478));
+        string exportedAt = RunInfo.ExportedAt.ToString(ResourceStrings.Get(-1918089478));
 
         MySqlConnection conn = new MySqlConnection(AppPaths.GetConnectionString());
         conn.Open();
 
         string sql = ResourceStrings.Get(-1918088217);
-        sql = string.Format(sql, Registration.FileName, Registration.ExportMode, exportedAt, filename, length);
+        sql = string.Format(sql, RunInfo.FileName, RunInfo.ExportMode, exportedAt, filename, length);
 
         MySqlCommand cmd = new MySqlCommand();
         cmd.Connection = conn;
@@ -462,10 +458,10 @@ internal sealed partial class ExportJob : DataServiceBase
         cmd.CommandText = sql;
         recordId = EmptyHolder.ToType<ulong>(cmd.ExecuteScalar());
 
-        if (Convert.ToUInt64(Registration.PartCount) == 1)
+        if (Convert.ToUInt64(RunInfo.PartCount) == 1)
         {
             sql = ResourceStrings.Get(-1918088057);
-            sql = string.Format(sql, Registration.PartName, Registration.PartCount);
+            sql = string.Format(sql, RunInfo.PartName, RunInfo.PartCount);
             cmd.CommandText = sql;
             cmd.ExecuteNonQuery();
         }
@@ -517,13 +513,13 @@ internal sealed partial class ExportJob : DataServiceBase
                 cmd.ExecuteNonQuery();
 
                 sql = ResourceStrings.Get(-1918087885);
-                for (int i = 0; i < Parameters.Count; i++)
+                for (int i = 0; i < TableRanges.Count; i++)
                 {
-                    string name = Parameters[i].Name;
-                    long minValue = Parameters[i].MinValue;
-                    long maxValue = Parameters[i].MaxValue;
+                    string name = TableRanges[i].Name;
+                    long minValue = TableRanges[i].MinValue;
+                    long maxValue = TableRanges[i].MaxValue;
 
-                    Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087822) + name);
+                    Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087822) + name);
                     cmd.CommandText = string.Format(sql, name, minValue, maxValue);
                     cmd.ExecuteNonQuery();
                 }
@@ -549,11 +545,11 @@ internal sealed partial class ExportJob : DataServiceBase
                 if (attempt <= AppPaths.GetImportRetryCount())
                 {
                     RollbackTransaction();
-                    Logger.Log(ResourceStrings.Get(-1918078773), string.Concat(ResourceStrings.Get(-1918087641), attempt, ResourceStrings.Get(-1918087559)));
+                    Uploader.Log(ResourceStrings.Get(-1918078773), string.Concat(ResourceStrings.Get(-1918087641), attempt, ResourceStrings.Get(-1918087559)));
                 }
                 else
                 {
-                    Logger.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087584));
+                    Uploader.Log(ResourceStrings.Get(-1918078773), ResourceStrings.Get(-1918087584));
                     throw;
                 }
             }
@@ -562,31 +558,31 @@ internal sealed partial class ExportJob : DataServiceBase
 
     private void InitializeLog()
     {
-        Results = new DataTable();
-        Results.TableName = ResourceStrings.Get(-1918087451);
-        Results.Columns.Add(ResourceStrings.Get(-1918087403), typeof(string));
-        Results.Columns.Add(ResourceStrings.Get(-1918075416), typeof(string));
-        Results.Columns.Add(ResourceStrings.Get(-1918081607), typeof(string));
+        LogTable = new DataTable();
+        LogTable.TableName = ResourceStrings.Get(-1918087451);
+        LogTable.Columns.Add(ResourceStrings.Get(-1918087403), typeof(string));
+        LogTable.Columns.Add(ResourceStrings.Get(-1918075416), typeof(string));
+        LogTable.Columns.Add(ResourceStrings.Get(-1918081607), typeof(string));
     }
 
     private void AddLogEntry(string first, string second, string third)
     {
-        DataRow row = Results.NewRow();
+        DataRow row = LogTable.NewRow();
         row[ResourceStrings.Get(-1918087403)] = first;
         row[ResourceStrings.Get(-1918075416)] = second;
         row[ResourceStrings.Get(-1918081607)] = third;
-        Results.Rows.Add(row);
+        LogTable.Rows.Add(row);
     }
 
     private void WriteLog()
     {
-        if (Results == null)
+        if (LogTable == null)
             return;
 
         string path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918087422));
-        Results.WriteXmlSchema(path);
+        LogTable.WriteXmlSchema(path);
         path = Path.Combine(AppPaths.GetTempFolder(), ResourceStrings.Get(-1918087361));
-        Results.WriteXml(path, XmlWriteMode.IgnoreSchema);
+        LogTable.WriteXml(path, XmlWriteMode.IgnoreSchema);
     }
 
     private void ClearTempFolder()
@@ -601,9 +597,9 @@ internal sealed partial class ExportJob : DataServiceBase
         table.WriteXml(Path.Combine(AppPaths.GetTempFolder(), table.TableName + ".xml"), XmlWriteMode.IgnoreSchema);
     }
 
-    private void ReportStatus(int index, string tableName)
+    private void ExportTableInRange(int index, string tableName)
     {
-        string query = "SELECT " + FormatText(tableName) + " FROM " + tableName + BuildModeFilter();
+        string query = "SELECT " + FindColumnList(tableName) + " FROM " + tableName + BuildModeFilter();
         ExportQueryTable(index, tableName, query);
     }
 }

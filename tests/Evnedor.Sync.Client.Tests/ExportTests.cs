@@ -80,14 +80,14 @@ public class RangeExportTests : IClassFixture<Branch>
                    "('2026-01-05', 1, 'a', 1, 1), ('2026-03-02', 2, 'b', 1, 1), ('2026-03-20', 3, 'c', 1, 1), ('2026-06-01', 4, 'd', 1, 1)");
         ExportJob job = new ExportJob(new ScpUploader(null));
         Branch.Call(job, "OpenConnection");
-        DefaultValues.DefaultName = "2026-03-02";
-        DefaultValues.DefaultPath = "2026-03-31";
+        DefaultValues.StartDate = "2026-03-02";
+        DefaultValues.EndDate = "2026-03-31";
         string[] expected = { "b", "bc", "abc" };
         foreach (byte mode in new[] { ExportModeKind.Single(), ExportModeKind.Range(), ExportModeKind.Upper() })
         {
-            Branch.Field<ExportItem>(job, "Registration").ExportMode = mode;
+            Branch.Field<ExportItem>(job, "RunInfo").ExportMode = mode;
             Branch.Call(job, "ClearTempFolder");
-            Branch.Call(job, "WriteSummaryOne");
+            Branch.Call(job, "WriteDailySummary");
             Assert.Equal(expected[mode], string.Concat(Column(Read(AppPaths.GetTempFolder(), "daily_summary"), "cashier")));
         }
         Branch.Call(job, "CloseConnection");

@@ -73,8 +73,8 @@ public class SyncTests : IClassFixture<Branch>, IDisposable
         ScpUploader uploader = new ScpUploader(null);
         ExportJob job = new ExportJob(uploader);
         RecordLine order = new RecordLine("200 BR01;0;2026-03-01;2026-03-01");
-        DefaultValues.DefaultName = order.ThirdField;
-        DefaultValues.DefaultPath = order.FourthField;
+        DefaultValues.StartDate = order.ThirdField;
+        DefaultValues.EndDate = order.FourthField;
         Branch.Call(job, "OpenConnection");
         Branch.Call(job, "CountRecords", (byte)0);
         // Another session holds a sale until the import's first retry, which must then go through.
