@@ -95,7 +95,7 @@ public sealed class LoginForm : Form
     this.lblWarning.Text = ResourceStrings.Get(-1918075040);
     this.lblWarning.Visible = false;
     // 
-    // FrmAuthorization
+    // LoginForm
     // 
     this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
     this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -133,7 +133,7 @@ public sealed class LoginForm : Form
     base.Dispose(disposing);
   }
 
-  public LoginForm(MainForm uc, string database)
+  public LoginForm(MainForm form, string database)
   {
     //
     // Required for Windows Form Designer support
@@ -143,7 +143,7 @@ public sealed class LoginForm : Form
     //
     // Constructor Logic
     //
-    mainForm = uc;
+    mainForm = form;
     this.database = database;
   }
 

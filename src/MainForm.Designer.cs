@@ -4,118 +4,118 @@ using System.Windows.Forms;
 public sealed partial class MainForm {
     private void InitializeComponent() {
         this.mainMenuStrip = new MenuStrip();
-        this.menuItem1 = new ToolStripMenuItem();
-        this.menuItem2 = new ToolStripMenuItem();
+        this.fileMenuItem = new ToolStripMenuItem();
+        this.openDatabaseMenuItem = new ToolStripMenuItem();
         this.menuSeparator = new ToolStripSeparator();
-        this.menuItem4 = new ToolStripMenuItem();
+        this.exitMenuItem = new ToolStripMenuItem();
         this.statusStrip = new StatusStrip();
-        this.statusLabel1 = new ToolStripStatusLabel();
+        this.statusLabel = new ToolStripStatusLabel();
         this.tabControl = new TabControl();
-        this.tabPage1 = new TabPage();
-        this.listBox = new ListBox();
+        this.syncPage = new TabPage();
+        this.logListBox = new ListBox();
         this.progressBar = new ProgressBar();
-        this.button1 = new Button();
-        this.tabPage2 = new TabPage();
-        this.label1 = new Label();
-        this.textBox2 = new TextBox();
-        this.label2 = new Label();
-        this.textBox3 = new TextBox();
-        this.button2 = new Button();
-        this.tabPage3 = new TabPage();
-        this.label7 = new Label();
-        this.textBox1 = new TextBox();
-        this.button5 = new Button();
-        this.label8 = new Label();
-        this.tabPage4 = new TabPage();
-        this.textBox9 = new TextBox();
+        this.pauseButton = new Button();
+        this.rangeExportPage = new TabPage();
+        this.fromLabel = new Label();
+        this.fromDateBox = new TextBox();
+        this.toLabel = new Label();
+        this.toDateBox = new TextBox();
+        this.exportButton = new Button();
+        this.activationPage = new TabPage();
+        this.keyLabel = new Label();
+        this.keyBox = new TextBox();
+        this.activateButton = new Button();
+        this.activationResultLabel = new Label();
+        this.databasePage = new TabPage();
+        this.databaseBox = new TextBox();
         this.SuspendLayout();
         //
         // mainMenuStrip: File > Open database, Exit
         //
-        this.mainMenuStrip.Items.Add(this.menuItem1);
-        this.menuItem1.Text = "&File";
-        this.menuItem1.DropDownItems.AddRange(new ToolStripItem[] { this.menuItem2, this.menuSeparator, this.menuItem4 });
-        this.menuItem2.Text = "&Open database...";
-        this.menuItem2.Click += new System.EventHandler(this.OnOpenDatabaseClick);
-        this.menuItem4.Text = "E&xit";
-        this.menuItem4.Click += new System.EventHandler(this.OnExitClick);
+        this.mainMenuStrip.Items.Add(this.fileMenuItem);
+        this.fileMenuItem.Text = "&File";
+        this.fileMenuItem.DropDownItems.AddRange(new ToolStripItem[] { this.openDatabaseMenuItem, this.menuSeparator, this.exitMenuItem });
+        this.openDatabaseMenuItem.Text = "&Open database...";
+        this.openDatabaseMenuItem.Click += new System.EventHandler(this.OnOpenDatabaseClick);
+        this.exitMenuItem.Text = "E&xit";
+        this.exitMenuItem.Click += new System.EventHandler(this.OnExitClick);
         //
         // statusStrip
         //
-        this.statusStrip.Items.Add(this.statusLabel1);
+        this.statusStrip.Items.Add(this.statusLabel);
         //
         // tabControl
         //
         this.tabControl.Dock = DockStyle.Fill;
-        this.tabControl.TabPages.AddRange(new TabPage[] { this.tabPage1, this.tabPage2, this.tabPage3, this.tabPage4 });
+        this.tabControl.TabPages.AddRange(new TabPage[] { this.syncPage, this.rangeExportPage, this.activationPage, this.databasePage });
         //
-        // tabPage1: the automatic sync
+        // syncPage: the automatic sync
         //
-        this.tabPage1.Text = "Sync";
-        this.tabPage1.Controls.Add(this.listBox);
-        this.tabPage1.Controls.Add(this.progressBar);
-        this.tabPage1.Controls.Add(this.button1);
-        this.listBox.Location = new Point(8, 8);
-        this.listBox.Size = new Size(560, 290);
-        this.listBox.HorizontalScrollbar = true;
+        this.syncPage.Text = "Sync";
+        this.syncPage.Controls.Add(this.logListBox);
+        this.syncPage.Controls.Add(this.progressBar);
+        this.syncPage.Controls.Add(this.pauseButton);
+        this.logListBox.Location = new Point(8, 8);
+        this.logListBox.Size = new Size(560, 290);
+        this.logListBox.HorizontalScrollbar = true;
         this.progressBar.Location = new Point(8, 306);
         this.progressBar.Size = new Size(470, 23);
-        this.button1.Location = new Point(488, 306);
-        this.button1.Size = new Size(80, 23);
-        this.button1.Text = "Pause";
-        this.button1.Click += new System.EventHandler(this.OnPauseClick);
+        this.pauseButton.Location = new Point(488, 306);
+        this.pauseButton.Size = new Size(80, 23);
+        this.pauseButton.Text = "Pause";
+        this.pauseButton.Click += new System.EventHandler(this.OnPauseClick);
         //
-        // tabPage2: range export
+        // rangeExportPage: range export
         //
-        this.tabPage2.Text = "Range export";
-        this.tabPage2.Controls.Add(this.label1);
-        this.tabPage2.Controls.Add(this.textBox2);
-        this.tabPage2.Controls.Add(this.label2);
-        this.tabPage2.Controls.Add(this.textBox3);
-        this.tabPage2.Controls.Add(this.button2);
-        this.label1.Location = new Point(8, 16);
-        this.label1.Size = new Size(120, 20);
-        this.label1.Text = "From (yyyy-MM-dd)";
-        this.textBox2.Location = new Point(136, 14);
-        this.textBox2.Size = new Size(120, 20);
-        this.label2.Location = new Point(8, 46);
-        this.label2.Size = new Size(120, 20);
-        this.label2.Text = "To (yyyy-MM-dd)";
-        this.textBox3.Location = new Point(136, 44);
-        this.textBox3.Size = new Size(120, 20);
-        this.button2.Location = new Point(136, 76);
-        this.button2.Size = new Size(120, 23);
-        this.button2.Text = "Export";
-        this.button2.Click += new System.EventHandler(this.OnExportRangeClick);
+        this.rangeExportPage.Text = "Range export";
+        this.rangeExportPage.Controls.Add(this.fromLabel);
+        this.rangeExportPage.Controls.Add(this.fromDateBox);
+        this.rangeExportPage.Controls.Add(this.toLabel);
+        this.rangeExportPage.Controls.Add(this.toDateBox);
+        this.rangeExportPage.Controls.Add(this.exportButton);
+        this.fromLabel.Location = new Point(8, 16);
+        this.fromLabel.Size = new Size(120, 20);
+        this.fromLabel.Text = "From (yyyy-MM-dd)";
+        this.fromDateBox.Location = new Point(136, 14);
+        this.fromDateBox.Size = new Size(120, 20);
+        this.toLabel.Location = new Point(8, 46);
+        this.toLabel.Size = new Size(120, 20);
+        this.toLabel.Text = "To (yyyy-MM-dd)";
+        this.toDateBox.Location = new Point(136, 44);
+        this.toDateBox.Size = new Size(120, 20);
+        this.exportButton.Location = new Point(136, 76);
+        this.exportButton.Size = new Size(120, 23);
+        this.exportButton.Text = "Export";
+        this.exportButton.Click += new System.EventHandler(this.OnExportRangeClick);
         //
-        // tabPage3: activation
+        // activationPage: activation
         //
-        this.tabPage3.Text = "Activation";
-        this.tabPage3.Controls.Add(this.label7);
-        this.tabPage3.Controls.Add(this.textBox1);
-        this.tabPage3.Controls.Add(this.button5);
-        this.tabPage3.Controls.Add(this.label8);
-        this.label7.Location = new Point(8, 16);
-        this.label7.Size = new Size(120, 20);
-        this.label7.Text = "Activation key";
-        this.textBox1.Location = new Point(136, 14);
-        this.textBox1.Size = new Size(430, 20);
-        this.button5.Location = new Point(136, 44);
-        this.button5.Size = new Size(120, 23);
-        this.button5.Text = "Activate";
-        this.button5.Click += new System.EventHandler(this.OnActivateClick);
-        this.label8.Location = new Point(136, 76);
-        this.label8.Size = new Size(430, 40);
+        this.activationPage.Text = "Activation";
+        this.activationPage.Controls.Add(this.keyLabel);
+        this.activationPage.Controls.Add(this.keyBox);
+        this.activationPage.Controls.Add(this.activateButton);
+        this.activationPage.Controls.Add(this.activationResultLabel);
+        this.keyLabel.Location = new Point(8, 16);
+        this.keyLabel.Size = new Size(120, 20);
+        this.keyLabel.Text = "Activation key";
+        this.keyBox.Location = new Point(136, 14);
+        this.keyBox.Size = new Size(430, 20);
+        this.activateButton.Location = new Point(136, 44);
+        this.activateButton.Size = new Size(120, 23);
+        this.activateButton.Text = "Activate";
+        this.activateButton.Click += new System.EventHandler(this.OnActivateClick);
+        this.activationResultLabel.Location = new Point(136, 76);
+        this.activationResultLabel.Size = new Size(430, 40);
         //
-        // tabPage4: the opened database
+        // databasePage: the opened database
         //
-        this.tabPage4.Text = "Database";
-        this.tabPage4.Controls.Add(this.textBox9);
-        this.textBox9.Dock = DockStyle.Fill;
-        this.textBox9.Multiline = true;
-        this.textBox9.ReadOnly = true;
-        this.textBox9.ScrollBars = ScrollBars.Both;
-        this.textBox9.Font = new Font(FontFamily.GenericMonospace, 9F);
+        this.databasePage.Text = "Database";
+        this.databasePage.Controls.Add(this.databaseBox);
+        this.databaseBox.Dock = DockStyle.Fill;
+        this.databaseBox.Multiline = true;
+        this.databaseBox.ReadOnly = true;
+        this.databaseBox.ScrollBars = ScrollBars.Both;
+        this.databaseBox.Font = new Font(FontFamily.GenericMonospace, 9F);
         //
         // MainForm
         //

@@ -7,17 +7,17 @@ using Tamir.SharpSsh;
 
 public sealed partial class MainForm : Form {
     private MenuStrip mainMenuStrip;
-    private ToolStripMenuItem menuItem1;
+    private ToolStripMenuItem fileMenuItem;
     private StatusStrip statusStrip;
     private Panel mainPanel;
     private TabControl tabControl;
-    private TabPage tabPage1;
-    private TabPage tabPage2;
-    private Button button1;
-    private Button button2;
+    private TabPage syncPage;
+    private TabPage rangeExportPage;
+    private Button pauseButton;
+    private Button exportButton;
     private Button button3;
-    private TabPage tabPage3;
-    private TabPage tabPage4;
+    private TabPage activationPage;
+    private TabPage databasePage;
     private ProgressBar progressBar;
     private Button button4;
     private TabPage tabPage5;
@@ -29,8 +29,8 @@ public sealed partial class MainForm : Form {
     private ComboBox comboBox5;
     private ComboBox comboBox6;
     private GroupBox groupBox2;
-    private Label label1;
-    private Label label2;
+    private Label fromLabel;
+    private Label toLabel;
     private TabPage tabPage6;
     private Label label3;
     private Label label4;
@@ -38,15 +38,15 @@ public sealed partial class MainForm : Form {
     private LinkLabel linkLabel1;
     private Label label6;
     private GroupBox groupBox3;
-    private TextBox textBox1;
-    private Label label7;
-    private Button button5;
-    private Label label8;
+    private TextBox keyBox;
+    private Label keyLabel;
+    private Button activateButton;
+    private Label activationResultLabel;
     private GroupBox groupBox4;
     private Label label9;
-    private TextBox textBox2;
+    private TextBox fromDateBox;
     private Label label10;
-    private TextBox textBox3;
+    private TextBox toDateBox;
     private Label label11;
     private TextBox textBox4;
     private Label label12;
@@ -65,7 +65,7 @@ public sealed partial class MainForm : Form {
     private ComboBox comboBox9;
     private Label label19;
     private ListView listView;
-    private TextBox textBox9;
+    private TextBox databaseBox;
     internal LinkLabel helpLink;
     internal Label helpLabel;
     internal LinkLabel donateLink;
@@ -78,7 +78,7 @@ public sealed partial class MainForm : Form {
     private ColumnHeader columnHeader3;
     private ColumnHeader columnHeader4;
     private ColumnHeader columnHeader5;
-    private ToolStripMenuItem menuItem2;
+    private ToolStripMenuItem openDatabaseMenuItem;
     private ContextMenuStrip contextMenu;
     private ToolStripMenuItem menuItem3;
     private SaveFileDialog saveFileDialog;
@@ -106,13 +106,13 @@ public sealed partial class MainForm : Form {
     internal Label retryDelayLabel;
     internal Button applyButton;
     private Label label20;
-    private ListBox listBox;
+    private ListBox logListBox;
     private TextBox textBox10;
     private Label label21;
     private Button button7;
     private ToolStripSeparator menuSeparator;
-    private ToolStripMenuItem menuItem4;
-    private ToolStripStatusLabel statusLabel1;
+    private ToolStripMenuItem exitMenuItem;
+    private ToolStripStatusLabel statusLabel;
     private ToolStripStatusLabel statusLabel2;
     private ToolStripStatusLabel statusLabel3;
     private OpenFileDialog openFileDialog;
@@ -163,18 +163,18 @@ public sealed partial class MainForm : Form {
 
     public void ShowStatus(string text) {
         statusText = text;
-        statusLabel1.Text = text;
+        statusLabel.Text = text;
     }
 
     public void OpenDatabase(string database) {
-        textBox9.Text = ManifestReader.FormatEntries() + Environment.NewLine + LocalizationTable.BuildReportText();
-        tabControl.SelectedTab = tabPage4;
+        databaseBox.Text = ManifestReader.FormatEntries() + Environment.NewLine + LocalizationTable.BuildReportText();
+        tabControl.SelectedTab = databasePage;
         ShowStatus("Opened " + database);
     }
 
     private void AddLog(string line) {
-        listBox.Items.Add(line);
-        listBox.TopIndex = listBox.Items.Count - 1;
+        logListBox.Items.Add(line);
+        logListBox.TopIndex = logListBox.Items.Count - 1;
     }
 
     private void OnUploadStarted() {
@@ -216,39 +216,39 @@ public sealed partial class MainForm : Form {
     }
 
     private void OnPauseClick(object sender, EventArgs e) {
-        if (button1.Text == "Pause") {
+        if (pauseButton.Text == "Pause") {
             uploader.Pause();
-            button1.Text = "Resume";
+            pauseButton.Text = "Resume";
         } else {
             uploader.Resume();
-            button1.Text = "Pause";
+            pauseButton.Text = "Pause";
         }
     }
 
     private void OnExportRangeClick(object sender, EventArgs e) {
         DateTime from;
         DateTime to;
-        if (!DateTime.TryParse(textBox2.Text, out from) || !DateTime.TryParse(textBox3.Text, out to)) {
+        if (!DateTime.TryParse(fromDateBox.Text, out from) || !DateTime.TryParse(toDateBox.Text, out to)) {
             ShowStatus("Type both dates as yyyy-MM-dd.");
             return;
         }
-        button2.Enabled = false;
+        exportButton.Enabled = false;
         new Thread(delegate() {
             try {
                 new ExportJob(uploader).ExportRange(new TimeWindow(0, from, to));
             } catch (Exception ex) {
                 BeginInvoke(new ScpUploader.ErrorHandler(OnUploadError), "Range export failed", ex.Message);
             }
-            BeginInvoke(new MethodInvoker(delegate() { button2.Enabled = true; }));
+            BeginInvoke(new MethodInvoker(delegate() { exportButton.Enabled = true; }));
         }).Start();
     }
 
     private void OnActivateClick(object sender, EventArgs e) {
-        if (RegistrationManager.Activate(textBox1.Text.Trim())) {
-            label8.Text = "Activated.";
+        if (RegistrationManager.Activate(keyBox.Text.Trim())) {
+            activationResultLabel.Text = "Activated.";
             uploader.Prepare();
         } else {
-            label8.Text = ResourceStrings.Get(-1918090068);
+            activationResultLabel.Text = ResourceStrings.Get(-1918090068);
         }
     }
 

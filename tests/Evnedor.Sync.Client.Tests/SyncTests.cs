@@ -35,7 +35,7 @@ public class SyncTests : IClassFixture<Branch>, IDisposable
         Branch.Licence(Branch.LicenceServer);
         MainForm form = new MainForm();
         form.Show();
-        ListBox log = Branch.Field<ListBox>(form, "listBox");
+        ListBox log = Branch.Field<ListBox>(form, "logListBox");
         Thread worker = Branch.Field<Thread>(Branch.Field<ScpUploader>(form, "uploader"), "WorkerThread");
 
         Branch.Click(form, "OnPauseClick");
@@ -45,7 +45,7 @@ public class SyncTests : IClassFixture<Branch>, IDisposable
         Assert.True(Branch.Pump(() => log.Items.Contains(ResourceStrings.Get(-1918078735) + ": " + Refused)));
 
         Assert.Equal("Sync started", log.Items[0]);
-        Assert.Equal(Refused, Branch.Field<ToolStripStatusLabel>(form, "statusLabel1").Text);
+        Assert.Equal(Refused, Branch.Field<ToolStripStatusLabel>(form, "statusLabel").Text);
         Assert.Equal(0L, Convert.ToInt64(Branch.Sql("SELECT COUNT(*) FROM uploads")));
         Assert.Equal(0L, Convert.ToInt64(Branch.Sql("SELECT COUNT(*) FROM sales WHERE exported = 1")));
         form.Close();

@@ -11,7 +11,7 @@ public class StartTests
     {
         using (MainForm form = new MainForm())
         {
-            Assert.Equal(ResourceStrings.Get(-1918078588), Branch.Field<ToolStripStatusLabel>(form, "statusLabel1").Text);
+            Assert.Equal(ResourceStrings.Get(-1918078588), Branch.Field<ToolStripStatusLabel>(form, "statusLabel").Text);
             Assert.Equal(new[] { "evnedor.sales", "evnedor.stock_moves" }, ManifestReader.GetEntries());
             Assert.Equal("Branch tables", AppSettings.SourceLabel);
             Assert.Equal("Branch edition", AppSettings.ProductEdition);
@@ -23,11 +23,11 @@ public class StartTests
     {
         using (MainForm form = new MainForm())
         {
-            Branch.Field<TextBox>(form, "textBox2").Text = "2026-13-40";
-            Branch.Field<TextBox>(form, "textBox3").Text = "2026-03-31";
+            Branch.Field<TextBox>(form, "fromDateBox").Text = "2026-13-40";
+            Branch.Field<TextBox>(form, "toDateBox").Text = "2026-03-31";
             Branch.Click(form, "OnExportRangeClick");
-            Assert.Equal("Type both dates as yyyy-MM-dd.", Branch.Field<ToolStripStatusLabel>(form, "statusLabel1").Text);
-            Assert.True(Branch.Field<Button>(form, "button2").Enabled);
+            Assert.Equal("Type both dates as yyyy-MM-dd.", Branch.Field<ToolStripStatusLabel>(form, "statusLabel").Text);
+            Assert.True(Branch.Field<Button>(form, "exportButton").Enabled);
         }
     }
 
@@ -39,9 +39,9 @@ public class StartTests
         {
             foreach (string key in new[] { "", "A#B#C#D#E#F#G#H#I#J" })
             {
-                Branch.Field<TextBox>(form, "textBox1").Text = key;
+                Branch.Field<TextBox>(form, "keyBox").Text = key;
                 Branch.Click(form, "OnActivateClick");
-                Assert.Equal(ResourceStrings.Get(-1918090068), Branch.Field<Label>(form, "label8").Text);
+                Assert.Equal(ResourceStrings.Get(-1918090068), Branch.Field<Label>(form, "activationResultLabel").Text);
                 Assert.Null(Registry.CurrentUser.OpenSubKey(Branch.KeyPath));
             }
         }
@@ -103,7 +103,7 @@ public class OpenDatabaseTests : IClassFixture<Branch>
         password.Text = "s3cret";
         Branch.Click(login, "btnSave_Click");
         Assert.True(login.IsDisposed);
-        string shown = Branch.Field<TextBox>(form, "textBox9").Text;
+        string shown = Branch.Field<TextBox>(form, "databaseBox").Text;
         Assert.Contains("  2. evnedor.stock_moves", shown);
         Assert.Contains("  1. evnedor.sales: id, trans_date, receipt_no, amount", shown);
         form.Close();
