@@ -29,7 +29,7 @@ internal sealed class ArchiveExtractor
                         fileStreamOut = System.IO.File.Create(entryFileName);
 
                         int bufferLen = 2048;
-                        byte[] buffer = new byte[2048];
+                        byte[] buffer = new byte[bufferLen];
 
                             while (true)
                             {

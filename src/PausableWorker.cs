@@ -8,7 +8,7 @@ internal abstract class PausableWorker
   protected Boolean IsActive = false;
   protected WorkerState State = new WorkerState();
   protected Boolean IsCancelled = false;
-  protected Int32 WaitTimeout = -1;
+  protected Int32 WaitTimeout = Timeout.Infinite;
 
   protected sealed class WorkerState
   {

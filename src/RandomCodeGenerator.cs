@@ -18,7 +18,7 @@ internal sealed class RandomCodeGenerator
     for (Int32 i = 0; i < len; i++)
     {
       Int32 p = random.Next(charCount);
-      str += Convert.ToChar(chars[p]);
+      str += chars[p];
     }
     return str;
   }

@@ -76,7 +76,7 @@ public class SyncTests : IClassFixture<Branch>, IDisposable
         DefaultValues.StartDate = order.ThirdField;
         DefaultValues.EndDate = order.FourthField;
         Branch.Call(job, "OpenConnection");
-        Branch.Call(job, "CountRecords", (byte)0);
+        Branch.Call(job, "CountRecords", ExportModeKind.Single());
         // Another session holds a sale until the import's first retry, which must then go through.
         MySqlConnection till = new MySqlConnection(Branch.Db);
         till.Open();
