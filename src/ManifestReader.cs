@@ -10,21 +10,21 @@ internal sealed class ManifestReader
     { 
     }
 
-    private static List<string> LsTables = null;        
+    private static List<string> tables = null;        
      
-    public static void LoadManifest(Stream sinfo)
+    public static void LoadManifest(Stream stream)
     {
-        DataTable dataInformation = new DataTable();
-        dataInformation.ReadXml(sinfo);
-        if (dataInformation.Rows.Count > 0)
+        DataTable manifest = new DataTable();
+        manifest.ReadXml(stream);
+        if (manifest.Rows.Count > 0)
         {
-            LsTables = new List<string>();
-            foreach (DataRow drInfo in dataInformation.Rows)
+            tables = new List<string>();
+            foreach (DataRow row in manifest.Rows)
             {
-                string sInfo = (string)drInfo[0];
-                if (sInfo.IndexOf(ResourceStrings.Get(-1918087338)) == 0)
+                string entry = (string)row[0];
+                if (entry.IndexOf(ResourceStrings.Get(-1918087338)) == 0)
                 {
-                    string[] parts = sInfo.Split(':');
+                    string[] parts = entry.Split(':');
                     if (parts.Length == 3)
                     {
                         AppSettings.SourceLabel = parts[1];
@@ -33,7 +33,7 @@ internal sealed class ManifestReader
                 }
                 else
                 {
-                    LsTables.Add(sInfo);
+                    tables.Add(entry);
                 }
             }
         }
@@ -45,20 +45,20 @@ internal sealed class ManifestReader
 
     public static List<string> GetEntries()
     {
-        return LsTables;
+        return tables;
     }
 
     public static string FormatEntries()
     {
         StringBuilder sb = new StringBuilder();
-        int iIndex = 0;
+        int index = 0;
 
-        foreach (string sbInfo in LsTables)
+        foreach (string table in tables)
         {
-            iIndex += 1;
-            string sIndex = Convert.ToString(iIndex);
-            sIndex = sIndex.PadLeft(3, ' ');
-            sb.AppendLine(sIndex + ResourceStrings.Get(-1918075347) + sbInfo);
+            index += 1;
+            string number = Convert.ToString(index);
+            number = number.PadLeft(3, ' ');
+            sb.AppendLine(number + ResourceStrings.Get(-1918075347) + table);
         }
         return sb.ToString();
     }

@@ -34,7 +34,7 @@ internal sealed class RijndaelCrypto
 
   public static void EncryptFile(String inFile, String outFile)
   {
-    FileStream fsOutput = new FileStream(inFile, FileMode.Open, FileAccess.Read);
+    FileStream fsInput = new FileStream(inFile, FileMode.Open, FileAccess.Read);
     FileStream fsEncrypted = new FileStream(outFile, FileMode.Create, FileAccess.Write);
     PasswordDeriveBytes pdb = new PasswordDeriveBytes(password, new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00,
                                                                              0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
@@ -47,12 +47,12 @@ internal sealed class RijndaelCrypto
     int bytesRead;
     do
     {
-      bytesRead = fsOutput.Read(buffer, 0, bufferLen);
+      bytesRead = fsInput.Read(buffer, 0, bufferLen);
       cs.Write(buffer, 0, bytesRead);
     }
     while (bytesRead != 0);
     cs.Close();
-    fsOutput.Close();
+    fsInput.Close();
   }
 
   //
